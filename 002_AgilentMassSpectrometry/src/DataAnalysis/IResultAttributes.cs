@@ -1,0 +1,11 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// A result whose values are read by attribute.
+    /// </summary>
+    public interface IResultAttributes
+    {
+        bool HasValue(ResultAttribute attribute);
+        object Value(ResultAttribute attribute);
+    }
+}

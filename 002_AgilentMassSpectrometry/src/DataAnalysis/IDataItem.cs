@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
@@ -6,6 +8,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public interface IDataItem
     {
         ItemType ItemType { get; }
+        ItemGroup ItemGroup { get; }
         object DataObj { get; }
+        object InnerDataObject { get; }
+        int ItemID { get; }
+        int ParentID { get; }
+        int DataSourceID { get; }
+        IDisplayPreferences DisplayPreferences { get; }
+        IDictionary<string, IDisplayPreferences> DisplayPreferencesOverrides { get; }
+        ItemOrder Order(IDataItem other);
     }
 }

@@ -7,5 +7,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         bool HasValue(ResultAttribute attribute);
         object Value(ResultAttribute attribute);
+        string ValueString(ResultAttribute attribute);
     }
 }

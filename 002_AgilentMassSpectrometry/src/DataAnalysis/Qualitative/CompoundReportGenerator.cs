@@ -560,7 +560,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 sortDirection = SortDirection.Descending;
             }
 
-            IComparer<IDataItem> comparer = new IDataItemComparer(m_compoundReportSettings.SortCpdTableBy, sortDirection);
+            IComparer<IDataItem> comparer = new DataItemComparer(m_compoundReportSettings.SortCpdTableBy, sortDirection);
             Array.Sort(compounds, comparer);
 
             WriteDataItemsInXML(compounds, "CompoundTable");

@@ -171,7 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             CheckStatus();
 
             int itemNumber = startingItemNumber;
-            ReportSelectableContentKind selContents = paramSet.SelectedContents;
+            ReportContents selContents = paramSet.SelectedContents;
 
             Trace.WriteLineIf(ts.TraceInfo,"WriteSampleInfo exit");
 
@@ -303,8 +303,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     idqb.ClearConditions();
                     // Finds the analysis that owns the first item by matching its data source ID.
                     // All spectra are exported under that one analysis.
-                    idqb.AddCondition(DataItemXMLAttrs.dataID,
-                                     CompareOptions.compareEqualTo,
+                    idqb.AddCondition(DataItemXMLAttrs.DataSourceID,
+                                     CompareOptions.Equals,
                                      selectednodes[0].DataSourceID);
 
                     IDataItem[] itemsFound = appState.QueryForDataItems(idqb);
@@ -369,6 +369,37 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             Trace.WriteLineIf(ts.TraceInfo,"WriteOverlaidGraphics exit");
 
             return itemNumber;
+        }
+
+        /// <summary>
+        /// mzData holds spectra only: writes no formula MS/MS details; the item number comes back
+        /// unchanged.
+        /// </summary>
+        public int WriteFormulaMSMSDetailsTable(IPSetReportCommand paramSet, IDataItem[] selectednodes, int startingItemNumber)
+        {
+            CheckStatus();
+
+            return startingItemNumber;
+        }
+
+        /// <summary>
+        /// mzData holds spectra only: writes no formula table; the item number comes back unchanged.
+        /// </summary>
+        public int WriteFormulaTable(IPSetReportCommand paramSet, IFormulaCalculatorResults formulaResults, int analysisId, int startingItemNumber)
+        {
+            CheckStatus();
+
+            return startingItemNumber;
+        }
+
+        /// <summary>
+        /// mzData holds spectra only: writes no mass table; the item number comes back unchanged.
+        /// </summary>
+        public int WriteMassTable(IPSetReportCommand paramSet, PsetStackAndResults<PSetMassCalculator, MassCalculatorResults> massResults, int analysisId, int startingItemNumber)
+        {
+            CheckStatus();
+
+            return startingItemNumber;
         }
 
        

@@ -679,7 +679,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                     // travLength is shared by reference across every range in this
                                     // call.
-                                    paramValue = rng.ValueString(true, ref travLength);
+                                    paramValue = rng.ValueString(true, out travLength);
 
                                 }
                             }
@@ -699,7 +699,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                             {
 
-                                paramValue = r.ValueString(true, ref travLength);
+                                paramValue = r.ValueString(true, out travLength);
                                 m_xmlTextWriter.WriteStartElement("Parameter");
                                 m_xmlTextWriter.WriteElementString("Name", paramName);
                                 m_xmlTextWriter.WriteElementString("Value", paramValue);
@@ -971,13 +971,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             if (chrom != null)
 
                             {
-                                TitleName = chrom.Description;
+                                TitleName = node.DisplayPreferences.Description;
 
                             }
 
                             else if (spectrum != null)
                             {
-                                TitleName = spectrum.Description;
+                                TitleName = node.DisplayPreferences.Description;
                             }
 
                             bool createPlotImage = false;

@@ -1,0 +1,11 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// A data analysis method.
+    /// </summary>
+    public interface IDAMethod
+    {
+        string MethodName { get; }
+        string MethodDirectoryPath { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// A result attached to a data object.
+    /// </summary>
+    public interface IResult
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// Sorts a list by a result attribute.
+    /// </summary>
+    public interface ISortByAttribute
+    {
+        void Sort(ResultAttribute attribute);
+        void Reverse();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// Where the sequences to match come from.
+    /// </summary>
+    public enum MatchSource
+    {
+        Method,
+        Worklist
+    }
+}

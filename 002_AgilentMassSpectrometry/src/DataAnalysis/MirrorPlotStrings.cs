@@ -1,0 +1,10 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// Texts of mirror plots.
+    /// </summary>
+    public static class MirrorPlotStrings
+    {
+        public static readonly string DeconMirrorSuffixToRemove = " (Deconvoluted)";
+    }
+}

@@ -1,0 +1,13 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// How overlaid plots are normalized.
+    /// </summary>
+    public enum NormalizationModes
+    {
+        Max,
+        Summation,
+        ToEach,
+        ToFirst
+    }
+}

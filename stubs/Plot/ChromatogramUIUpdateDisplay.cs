@@ -1,0 +1,10 @@
+// Stand-in for the plot-control library's chromatogram plot control (not this project's code).
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// A plot control for chromatograms.
+    /// </summary>
+    public class ChromatogramUIUpdateDisplay : UIUpdateDisplayPlotControlBase
+    {
+    }
+}

@@ -677,9 +677,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                 {
 
-                                    // travLength is shared by reference across every range in this
-                                    // call.
-                                    paramValue = rng.ValueString(true, ref travLength);
+                                    // travLength receives the precision digits of each range in turn.
+                                    paramValue = rng.ValueString(true, out travLength);
 
                                 }
                             }
@@ -699,7 +698,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                             {
 
-                                paramValue = r.ValueString(true, ref travLength);
+                                paramValue = r.ValueString(true, out travLength);
                                 m_xmlTextWriter.WriteStartElement("Parameter");
                                 m_xmlTextWriter.WriteElementString("Name", paramName);
                                 m_xmlTextWriter.WriteElementString("Value", paramValue);

@@ -677,8 +677,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                 {
 
-                                    // travLength is shared by reference across every range in this
-                                    // call.
+                                    // travLength receives the precision digits of each range in turn.
                                     paramValue = rng.ValueString(true, out travLength);
 
                                 }

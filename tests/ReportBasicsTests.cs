@@ -54,6 +54,15 @@ namespace Agilent.MassSpectrometry.Tests
             public object DataObj { get { return this; } }
             public bool HasValue(ResultAttribute attribute) { return m_Value != null && attribute == ResultAttribute.Mass; }
             public object Value(ResultAttribute attribute) { return m_Value; }
+            public string ValueString(ResultAttribute attribute) { return Convert.ToString(m_Value); }
+            public ItemGroup ItemGroup { get { return ItemGroup.Compound; } }
+            public object InnerDataObject { get { return this; } }
+            public int ItemID { get { return 0; } }
+            public int ParentID { get { return 0; } }
+            public int DataSourceID { get { return 0; } }
+            public IDisplayPreferences DisplayPreferences { get { return null; } }
+            public IDictionary<string, IDisplayPreferences> DisplayPreferencesOverrides { get { return null; } }
+            public ItemOrder Order(IDataItem other) { return ItemOrder.NoOrder; }
         }
 
         [Fact]

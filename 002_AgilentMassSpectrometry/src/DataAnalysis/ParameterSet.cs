@@ -1,0 +1,48 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// Base of the parameter set classes the report code names: a parameter whose value is the
+    /// list of its parameters, enumerated in order and found by usage key.
+    /// </summary>
+    public abstract class ParameterSet : Parameter, IParameterSet
+    {
+        protected ParameterSet(string usageKey, string displayName)
+            : base(usageKey, displayName, new List<IParameter>())
+        {
+        }
+
+        /// <summary>
+        /// The parameters of the set, in order.
+        /// </summary>
+        protected List<IParameter> Parameters
+        {
+            get { return (List<IParameter>)RawValue; }
+        }
+
+        public IParameter this[string usageKey]
+        {
+            get
+            {
+                foreach (IParameter parameter in Parameters)
+                {
+                    if (parameter.UsageKey == usageKey)
+                        return parameter;
+                }
+                return null;
+            }
+        }
+
+        public IEnumerator<IParameter> GetEnumerator()
+        {
+            return Parameters.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

@@ -1,7 +1,8 @@
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// What a report command reports.
+    /// What a report command reports; the sample writers test SampleInfo under the names Sample
+    /// and QualityAnalysisHeader.
     /// </summary>
     public enum ReportContents
     {
@@ -21,8 +22,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MSActuals,
         RawData,
         SampleInfo,
-        Sample,
-        QualityAnalysisHeader,
+        Sample = SampleInfo,
+        QualityAnalysisHeader = SampleInfo,
         DaMethod,
         AcqMethod,
         TraceAssociations,

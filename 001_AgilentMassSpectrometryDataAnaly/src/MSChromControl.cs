@@ -1042,9 +1042,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					else
 					{
 						m_ChkBoxDoCycleSum.Visible = false;
+						paramSet[PSetExtractChrom.KeyDoCycleSum].Applicable = false;
 					}
-
-					paramSet[PSetExtractChrom.KeyDoCycleSum].Applicable = false;
 				}
 				else
 				{

@@ -60,11 +60,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// Raises Validating and Validated on every child field.
+        /// Raises Validating and Validated on every field shown.
         /// </summary>
         protected void DoForcedValidation()
         {
-            ValidateChildren();
+            ValidateChildren(ValidationConstraints.Selectable | ValidationConstraints.Enabled | ValidationConstraints.Visible);
         }
 
         /// <summary>

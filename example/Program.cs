@@ -1,0 +1,26 @@
+using System;
+
+namespace Agilent.MassSpectrometry.Example
+{
+    /// <summary>
+    /// Does the host's part for one job of the library, named by the first argument; each
+    /// command lives in its own file.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            string[] rest = new string[Math.Max(0, args.Length - 1)];
+            Array.Copy(args, 1, rest, 0, rest.Length);
+            switch (args.Length > 0 ? args[0] : string.Empty)
+            {
+                case "chrom":
+                    return ChromCommand.Run(rest);
+                default:
+                    Console.Error.WriteLine("usage: Example.exe chrom [chromatogram type] [seconds]");
+                    return 2;
+            }
+        }
+    }
+}

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
@@ -5,9 +7,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public class PSetScriptCollection : ParameterSet
     {
+        private const string KeyScripts = "Scripts";
+
         public PSetScriptCollection()
             : base("ScriptCollection", "Scripts")
         {
+            Add(new StringCollectionParameter(KeyScripts, "Scripts", new List<string>()));
+        }
+
+        /// <summary>
+        /// The ids of the scripts, in the order they run.
+        /// </summary>
+        public List<string> ScriptIDs
+        {
+            get { return (List<string>)GetValue(KeyScripts); }
         }
     }
 }

@@ -22,6 +22,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return (List<IParameter>)RawValue; }
         }
 
+        /// <summary>
+        /// Adds a parameter at the end of the set.
+        /// </summary>
+        protected void Add(Parameter parameter)
+        {
+            Parameters.Add(parameter);
+        }
+
+        /// <summary>
+        /// The value of the parameter of that usage key.
+        /// </summary>
+        protected object GetValue(string usageKey)
+        {
+            return ((Parameter)this[usageKey]).RawValue;
+        }
+
+        protected void SetValue(string usageKey, object value)
+        {
+            ((Parameter)this[usageKey]).RawValue = value;
+        }
+
         public IParameter this[string usageKey]
         {
             get

@@ -1,5 +1,6 @@
-using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -29,9 +30,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_ParameterSets = new List<IParameterSet>(parameterSets);
         }
 
+        /// <summary>
+        /// The name of the method's folder, e.g. "Default.m".
+        /// </summary>
         public string MethodName
         {
-            get { throw new NotImplementedException(); }
+            get { return Path.GetFileName(m_MethodDirectoryPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)); }
         }
 
         public string MethodDirectoryPath
@@ -44,24 +48,70 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return m_IsFactoryInstalledMethod; }
         }
 
+        /// <summary>
+        /// The parameter set stored under the usage key, or null.
+        /// </summary>
         public IParameterSet this[string usageKey]
         {
-            get { throw new NotImplementedException(); }
+            get { return m_ParameterSets.Find(set => set.UsageKey == usageKey); }
         }
 
         public bool ContainsUsageKey(string usageKey)
         {
-            throw new NotImplementedException();
+            return this[usageKey] != null;
         }
 
+        /// <summary>
+        /// The parameter sets of the method; all of them are loaded, so this is the same list as
+        /// GetLoadedParameterSets gives.
+        /// </summary>
         public IParameterSetEnumerator GetAvailableParameterSets()
         {
-            throw new NotImplementedException();
+            return new ParameterSetEnumerator(m_ParameterSets);
         }
 
         public IParameterSetEnumerator GetLoadedParameterSets()
         {
-            throw new NotImplementedException();
+            return new ParameterSetEnumerator(m_ParameterSets);
+        }
+
+        /// <summary>
+        /// Walks a list of parameter sets; each foreach over it starts a new walk.
+        /// </summary>
+        private class ParameterSetEnumerator : IParameterSetEnumerator
+        {
+            private List<IParameterSet> m_Sets;
+            private int m_Index = -1;
+
+            public ParameterSetEnumerator(List<IParameterSet> sets)
+            {
+                m_Sets = sets;
+            }
+
+            public IParameterSet ParameterSet
+            {
+                get { return m_Sets[m_Index]; }
+            }
+
+            public object Current
+            {
+                get { return ParameterSet; }
+            }
+
+            public bool MoveNext()
+            {
+                return ++m_Index < m_Sets.Count;
+            }
+
+            public void Reset()
+            {
+                m_Index = -1;
+            }
+
+            public IEnumerator GetEnumerator()
+            {
+                return new ParameterSetEnumerator(m_Sets);
+            }
         }
     }
 }

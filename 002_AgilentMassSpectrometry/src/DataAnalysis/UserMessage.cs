@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -22,9 +23,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_Args = args;
         }
 
+        /// <summary>
+        /// The text of the message id, found in the resources under "&lt;enum type&gt;_&lt;member&gt;",
+        /// with the arguments put in its {0}, {1}... places.
+        /// </summary>
         public string Message
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                string text = BaseUtilities.GetResourceString(m_MessageId.GetType().Name + "_" + m_MessageId, true);
+                return string.Format(CultureInfo.CurrentUICulture, text, m_Args);
+            }
         }
     }
 }

@@ -3317,7 +3317,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 foreach (IParameter para in listParameters)
                 {
                     string name = string.Empty;
-                    if (para.DisplayName != null) para.DisplayName.Trim();
+                    if (para.DisplayName != null) name = para.DisplayName.Trim();
                     if (name.Length == 0) name = para.UsageKey.Trim();
                     if (name.Length > 0 && name[name.Length - 1] == ':')
                     {

@@ -1,16 +1,19 @@
-using System;
-
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
     /// A parameter holding whether the delay of a device is used, with its delay and retention
-    /// time.
+    /// time (minutes).
     /// </summary>
     public class DeviceDelayInfoParameter : Parameter, IDeviceDelayInfoParameter
     {
-        public DeviceDelayInfoParameter(string usageKey, string displayName, bool used)
+        private double m_Delay;
+        private double m_RetentionTime;
+
+        public DeviceDelayInfoParameter(string usageKey, string displayName, bool used, double delay, double retentionTime)
             : base(usageKey, displayName, used)
         {
+            m_Delay = delay;
+            m_RetentionTime = retentionTime;
         }
 
         public bool Used
@@ -19,14 +22,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { RawValue = value; }
         }
 
+        /// <summary>
+        /// The delay in minutes, in 2 decimal places.
+        /// </summary>
         public string DelayValueString()
         {
-            throw new NotImplementedException();
+            return BaseUtilities.FormatDouble(m_Delay, DisplayPrecisionType.DecimalPlaces, 2);
         }
 
+        /// <summary>
+        /// The retention time in minutes, in 2 decimal places.
+        /// </summary>
         public string RTValueString()
         {
-            throw new NotImplementedException();
+            return BaseUtilities.FormatDouble(m_RetentionTime, DisplayPrecisionType.DecimalPlaces, 2);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -7,12 +9,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public static class DisplayUserMessage
     {
+        private static readonly object s_LogLock = new object();
+
         /// <summary>
-        /// Writes the exception to a log file and returns the file's path.
+        /// Appends the title, the time and the exception with its stack to the exception log in
+        /// the temporary folder and returns the log's path.
         /// </summary>
         public static string WriteExceptionLog(Exception exception, string title)
         {
-            throw new NotImplementedException();
+            string path = Path.Combine(Path.GetTempPath(), "ReportExceptions.log");
+            lock (s_LogLock)
+            {
+                File.AppendAllText(path, string.Format(CultureInfo.InvariantCulture, "{0} {1:u}{2}{3}{2}{2}",
+                    title, DateTime.Now, Environment.NewLine, exception));
+            }
+            return path;
         }
     }
 }

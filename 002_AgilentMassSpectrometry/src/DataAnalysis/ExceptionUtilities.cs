@@ -1,5 +1,3 @@
-using System;
-
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
@@ -8,11 +6,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public static class ExceptionUtilities
     {
         /// <summary>
-        /// The program module that user messages of the current caller come from.
+        /// The program module that user messages of the current caller come from: the report
+        /// generators that ask for it belong to the Reports module.
         /// </summary>
         public static ProgramModule CallerID
         {
-            get { throw new NotImplementedException(); }
+            get { return ProgramModule.Reports; }
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
@@ -7,19 +5,51 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public abstract class FXDataBase
     {
-        private INormalizationInfo m_NormalizationInfo;
+        private INormalizationInfo m_NormalizationInfo = new Normalization(NormalizationModes.ToEach, null);
 
+        /// <summary>
+        /// How the data is normalized when plotted; at first each by itself over all its x values.
+        /// </summary>
         public INormalizationInfo NormalizationInfo
         {
             get { return m_NormalizationInfo; }
         }
 
         /// <summary>
-        /// Computes how each of the x/y data objects is normalized over the x range and sets it.
+        /// Sets how each of the x/y data objects is normalized: in the mode, over the x range
+        /// (null for the whole data).
         /// </summary>
         public static void ComputeAndSetNormalizationInfo(NormalizationModes mode, FXDataBase[] fxData, IRange xRange)
         {
-            throw new NotImplementedException();
+            foreach (FXDataBase data in fxData)
+            {
+                data.m_NormalizationInfo = new Normalization(mode, xRange);
+            }
+        }
+
+        /// <summary>
+        /// A normalization mode with its x range.
+        /// </summary>
+        private class Normalization : INormalizationInfo
+        {
+            private NormalizationModes m_Mode;
+            private IRange m_XRange;
+
+            public Normalization(NormalizationModes mode, IRange xRange)
+            {
+                m_Mode = mode;
+                m_XRange = xRange;
+            }
+
+            public NormalizationModes NormalizationMode
+            {
+                get { return m_Mode; }
+            }
+
+            public IRange XNormalizationRange
+            {
+                get { return m_XRange; }
+            }
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
@@ -7,9 +5,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public static class MsUtilities
     {
+        /// <summary>
+        /// The mode as it is reported. IonizationMode declares no modes that others would be
+        /// mapped onto, so every mode the data gives is supported as it is.
+        /// </summary>
         public static IonizationMode GetSupportedIonizationMode(IonizationMode mode)
         {
-            throw new NotImplementedException();
+            return mode;
         }
     }
 }

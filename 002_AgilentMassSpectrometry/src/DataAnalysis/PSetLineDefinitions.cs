@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using System.Drawing;
 using Agilent.MassSpectrometry.GUI.Plot;
 
@@ -9,19 +9,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public class PSetLineDefinitions : ParameterSet, IPSetLineDefinitions
     {
+        private List<ILineDefinition> m_LineDefinitions = new List<ILineDefinition>();
+
         public PSetLineDefinitions()
             : base(CommonAppSettingsMethod.ParamKeyLineDefinitions, "Line definitions")
         {
+            PlotFontSize = 8.25f;
+        }
+
+        /// <summary>
+        /// The lines overlaid plots are drawn with, in turn.
+        /// </summary>
+        public List<ILineDefinition> LineDefinitions
+        {
+            get { return m_LineDefinitions; }
         }
 
         public int ListCount
         {
-            get { throw new NotImplementedException(); }
+            get { return m_LineDefinitions.Count; }
         }
 
         public ILineDefinition GetLineDefinition(int index)
         {
-            throw new NotImplementedException();
+            return m_LineDefinitions[index];
         }
 
         public ILineDefinition BaselineLineDefinition { get; set; }

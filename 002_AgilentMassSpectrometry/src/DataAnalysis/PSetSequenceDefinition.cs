@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.SequenceAndModProfileSelection;
 
@@ -12,6 +11,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetSequenceDefinition()
             : base("SequenceDefinition", "Sequence definition")
         {
+            Reagents = new List<string>();
+            Chains = new List<string>();
+            VariableModificationProfilesProteinDigest = new string[0];
+            VariableModificationProfilesProtein = new string[0];
         }
 
         public string Name { get; set; }
@@ -27,9 +30,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public IEnumerable<string> VariableModificationProfilesProteinDigest { get; set; }
         public IEnumerable<string> VariableModificationProfilesProtein { get; set; }
 
+        /// <summary>
+        /// Takes the selected modification profiles as the variable modifications of the protein
+        /// and of its digest. The sequence identifier carries no data of the sequence to take.
+        /// </summary>
         public void ImportSequenceAndModProfile(SequenceIdentifier sequence, List<ModificationProfileIdentifier> modificationProfiles)
         {
-            throw new NotImplementedException();
+            List<string> names = modificationProfiles.ConvertAll(profile => profile.Name);
+            VariableModificationProfilesProtein = names;
+            VariableModificationProfilesProteinDigest = names;
         }
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Reflection;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -7,9 +7,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public static class QualUtilities
     {
+        /// <summary>
+        /// The version of the running program, or of this library when no program is known.
+        /// </summary>
         public static string GetQualVersion()
         {
-            throw new NotImplementedException();
+            Assembly program = Assembly.GetEntryAssembly() ?? typeof(QualUtilities).Assembly;
+            return program.GetName().Version.ToString();
         }
     }
 }

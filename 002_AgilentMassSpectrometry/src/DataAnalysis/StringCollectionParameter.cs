@@ -17,5 +17,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return (List<string>)RawValue; }
             set { RawValue = value; }
         }
+
+        public override string ValueString
+        {
+            get { return Value == null ? string.Empty : string.Join(", ", Value.ToArray()); }
+        }
     }
 }

@@ -6,6 +6,9 @@ namespace Agilent.MassSpectrometry.GUI.Plot
     /// </summary>
     public class Axis
     {
+        /// <summary>
+        /// True to draw a line at value zero across the pane (for plots with negative values).
+        /// </summary>
         public bool DrawZeroLine { get; set; }
     }
 }

@@ -2,9 +2,13 @@
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// A plot control for chromatograms.
+    /// A plot control for chromatograms: draws its items as lines.
     /// </summary>
     public class ChromatogramUIUpdateDisplay : UIUpdateDisplayPlotControlBase
     {
+        protected override bool DrawsSticks
+        {
+            get { return false; }
+        }
     }
 }

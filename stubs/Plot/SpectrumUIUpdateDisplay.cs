@@ -2,10 +2,13 @@
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// A plot control for spectra.
+    /// A plot control for spectra: draws its items as sticks.
     /// </summary>
     public class SpectrumUIUpdateDisplay : UIUpdateDisplayPlotControlBase
     {
+        /// <summary>
+        /// The width of the frame around the panes (stored only).
+        /// </summary>
         public int BorderWidth { get; set; }
     }
 }

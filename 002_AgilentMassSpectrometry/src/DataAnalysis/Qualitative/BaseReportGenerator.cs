@@ -2039,6 +2039,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             switch (imageType)
                             {
+                                case ExportedImageType.BMP:
+                                    WritePaneBitmap(spectrumUIUpdateDisplay.Panes[2, 0], fstream);
+                                    libSpecFilePath = specName;
+                                    break;
                                 case ExportedImageType.EMF:
                                     {
                                         // create the metafile, a fundamental step
@@ -2098,6 +2102,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             switch (imageType)
                             {
+                                case ExportedImageType.BMP:
+                                    WritePaneBitmap(spectrumUIUpdateDisplay.Panes[1, 0], fstreamDiff);
+                                    specDiffFilePath = specDiffName;
+                                    break;
                                 case ExportedImageType.EMF:
                                     {
                                         // create the metafile, a fundamental step
@@ -2308,6 +2316,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             switch (imageType)
                             {
+                                case ExportedImageType.BMP:
+                                    WritePaneBitmap(spectrumUIUpdateDisplay.Panes[2, 0], fstream);
+                                    libSpecFilePath = specName;
+                                    break;
                                 case ExportedImageType.EMF:
                                     {
                                         // create the metafile, a fundamental step
@@ -2354,6 +2366,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             switch (imageType)
                             {
+                                case ExportedImageType.BMP:
+                                    WritePaneBitmap(spectrumUIUpdateDisplay.Panes[1, 0], fstreamDiff);
+                                    specDiffFilePath = specDiffName;
+                                    break;
                                 case ExportedImageType.EMF:
                                     {
                                         // create the metafile, a fundamental step
@@ -3945,7 +3961,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         string specDiffFilePath = string.Empty;
                         if (showDifferenceSpectrum || showLibrarySpectrum)
                         {
-                            CreateLibrarySpectrumPerHit(dataItem, ExportedImageType.EMF, hit, showLibrarySpectrum, showDifferenceSpectrum,
+                            CreateLibrarySpectrumPerHit(dataItem, ExportedImageType.BMP, hit, showLibrarySpectrum, showDifferenceSpectrum,
                                                                              out libSpecFilePath,
                                                                              out specDiffFilePath);
                         }
@@ -4056,7 +4072,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // Create the file and write to it.
             using (FileStream fstream = new System.IO.FileStream(imageFilename, System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
-                switch (imageType)
+                switch (ExportedImageType.BMP) // libgdiplus records no metafile: always a bitmap
                 {
                     // Bitmap was an option
                     case ExportedImageType.BMP:
@@ -4134,6 +4150,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
+        /// Draws one pane of a plot control into a 24-bit bitmap written to the stream.
+        /// </summary>
+        private static void WritePaneBitmap(Pane pane, Stream stream)
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(pane.Width, pane.Height,
+                System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    pane.DrawTo(g, 0, 0, pane.Width, pane.Height);
+                }
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+            }
+        }
+
+        /// <summary>
         /// Method to export the structure information
         /// </summary>
         /// <param name="dataItem">Data item</param>
@@ -4171,7 +4203,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (null != dataItem)
             {
                 string libSpecFilePath, specDiffFilePath;
-                CreateLibrarySpectrumImageFile(dataItem, ExportedImageType.EMF, showLibrarySpectrum, showDifferenceSpectrum,
+                CreateLibrarySpectrumImageFile(dataItem, ExportedImageType.BMP, showLibrarySpectrum, showDifferenceSpectrum,
                                                                  out libSpecFilePath,
                                                                  out specDiffFilePath);
                 if (showLibrarySpectrum)
@@ -4229,7 +4261,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             do
             {
                 imageFilename = m_tempReportLocation + ImageFilePrefix + Path.GetRandomFileName();
-                switch (imageType)
+                switch (ExportedImageType.BMP) // the images are bitmaps, see WritePlotImageToFile
                 {
                     case ExportedImageType.BMP:
                         imageFilename += ".bmp";

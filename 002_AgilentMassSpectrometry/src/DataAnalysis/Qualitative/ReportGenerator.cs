@@ -29,6 +29,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		private const string m_XMLReportFilename = "Report.xml";
 		private const string m_ReportOptionsFilename = "Options.xml";
 		private const string m_ImageFilename = "image";
+		/// <summary>
+		/// False: libgdiplus records no metafile, so plot images are bitmaps for every destination.
+		/// </summary>
+		private const bool m_MetafilesRecorded = false;
 
 		private IArcherReportWriter m_ReportWriter = null;
 		private bool m_UseBlockingCall;
@@ -1929,8 +1933,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 
 				// Screen output uses bitmaps and everything else uses EMF, so printed and PDF
-				// output stay vector-based.
-				if (reportDestination == ReportDestination.Screen)
+				// output stay vector-based (where metafiles are recorded).
+				if (reportDestination == ReportDestination.Screen || !m_MetafilesRecorded)
 				{
 					graphicPath = Path.GetDirectoryName(reportPath) + Path.DirectorySeparatorChar + itemNumber.ToString(NumberFormatInfo.InvariantInfo) + appendText +".bmp";
 				}
@@ -1941,7 +1945,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 				using (FileStream fs = new FileStream(graphicPath, FileMode.Create, FileAccess.Write))
 				{
-					if(reportDestination == ReportDestination.Screen)
+					if(reportDestination == ReportDestination.Screen || !m_MetafilesRecorded)
 					{
 						System.Drawing.Bitmap bit = new System.Drawing.Bitmap(plotControl.Panes[0, 0].Width, plotControl.Panes[0, 0].Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 						using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bit))
@@ -2134,7 +2138,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 					// Selects which overlaid trace is drawn on top.
 					plotControl.TopPlot = (int)topPlot;
-					if (reportDestination == ReportDestination.Screen)
+					if (reportDestination == ReportDestination.Screen || !m_MetafilesRecorded)
 					{
 						graphicPath = reportPath + m_ImageFilename + itemNumber.ToString(NumberFormatInfo.InvariantInfo) + ".bmp";
 					}
@@ -2144,7 +2148,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					}
 					using (FileStream fs = new FileStream(graphicPath, FileMode.Create, FileAccess.Write))
 					{
-						if (reportDestination == ReportDestination.Screen)
+						if (reportDestination == ReportDestination.Screen || !m_MetafilesRecorded)
 						{
 							// The overlay image is fixed at 800 by 300 pixels, matching the
 							// control size set above.

@@ -7,7 +7,8 @@ namespace Agilent.MassSpectrometry.SequenceAndModProfileSelection
     public interface IPrintSequence
     {
         /// <summary>
-        /// Draws one chain at each zoom level into a file of the folder; returns the file paths.
+        /// Draws one chain at each zoom level into an image file of the folder; returns the file
+        /// names (in the folder), one per zoom level.
         /// </summary>
         string[] GenerateEMF(string folder, int chainIndex, int zoomLevels);
     }

@@ -1,19 +1,19 @@
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// The kind of a data item.
+    /// The kind of a data item; the report code names one kind of item by several names.
     /// </summary>
     public enum ItemType
     {
         File,
         Category,
         Chromatogram,
-        ExtractedChromatogram,
-        TotalSpecTrace,
+        ExtractedChromatogram = Chromatogram,
         Spectrum,
-        MassSpectrum,
+        TotalSpecTrace = Spectrum,
+        MassSpectrum = Spectrum,
         Compound,
-        SpeciesCompound,
+        SpeciesCompound = Compound,
         SequenceResult
     }
 }

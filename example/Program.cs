@@ -17,8 +17,15 @@ namespace Agilent.MassSpectrometry.Example
             {
                 case "chrom":
                     return ChromCommand.Run(rest);
+                case "report":
+                case "analysis":
+                case "compound":
+                case "plot":
+                case "acqmethod":
+                    return ReportCommands.Run(args[0], rest);
                 default:
                     Console.Error.WriteLine("usage: Example.exe chrom [chromatogram type] [seconds]");
+                    Console.Error.WriteLine("       Example.exe report|analysis|compound|plot|acqmethod NAME.d... [Name=Value...]");
                     return 2;
             }
         }

@@ -1,21 +1,21 @@
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
-    /// The kind of a data item. The queries ask for Chromatogram and MassSpectrum items that the
-    /// plot and peak-table code then handles as ExtractedChromatogram and Spectrum: each pair is
-    /// one kind.
+    /// The kind of a data item. The report code names one kind of item by several names: the
+    /// queries ask for Chromatogram, MassSpectrum and TotalSpecTrace items that the plot and
+    /// peak-table code then handles as ExtractedChromatogram and Spectrum.
     /// </summary>
     public enum ItemType
     {
         File,
         Category,
-        ExtractedChromatogram,
-        Chromatogram = ExtractedChromatogram,
-        TotalSpecTrace,
+        Chromatogram,
+        ExtractedChromatogram = Chromatogram,
         Spectrum,
+        TotalSpecTrace = Spectrum,
         MassSpectrum = Spectrum,
         Compound,
-        SpeciesCompound,
+        SpeciesCompound = Compound,
         SequenceResult
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the host application's analyses: an opened data file, its sample data and file
 // information (not this project's code).
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 
@@ -8,12 +10,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
     /// <summary>
     /// An analysis and the access to its data file. Sample data is one table of InternalName,
     /// DisplayName, DisplayValue and Category; worklist data one table "Table1" of Prefix, Name,
-    /// DataName, DataValue and Unit.
+    /// DataName, DataValue and Unit. As data access it lists the spectra of the data file.
     /// </summary>
-    public class Analysis : IAnalysis, IDataAccess, ISample
+    public class Analysis : IAnalysis, IDataAccess, ISample, IEnumerable<IMassSpectrum>
     {
         private DataTable m_SampleData;
         private DataTable m_WorklistData;
+        private List<IMassSpectrum> m_Spectra = new List<IMassSpectrum>();
 
         public Analysis(string filePath, string name, IBDAFileInformation fileInformation, DataTable sampleData, DataTable worklistData)
         {
@@ -34,6 +37,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         public string Name { get; private set; }
 
         public IBDAFileInformation FileInformation { get; private set; }
+
+        /// <summary>
+        /// The spectra of the data file, in the order they were loaded.
+        /// </summary>
+        public IList<IMassSpectrum> Spectra
+        {
+            get { return m_Spectra; }
+        }
+
+        public IEnumerator<IMassSpectrum> GetEnumerator()
+        {
+            return m_Spectra.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
 
         /// <summary>
         /// The sample data rows of the category (All gives every row).

@@ -25,6 +25,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         private Dictionary<string, DataItem> m_ItemsById = new Dictionary<string, DataItem>();
         private List<Action> m_References = new List<Action>();
         private int m_CompoundNumber;
+        private Analysis m_Analysis;
 
         public AnalysisLoader(AppState appState)
         {
@@ -52,6 +53,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 root.GetAttribute("ScanMethodNumbers").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray(),
                 Bool(root, "FixedCycleLength", false));
             Analysis analysis = new Analysis(path, Path.GetFileName(path), fileInformation, sample, worklist);
+            m_Analysis = analysis;
             DataItem file = m_AppState.AddItem(-1, -1, ItemType.File, ItemGroup.DataFiles, analysis,
                 new DisplayPreferences(analysis.Name, true, false, null, null));
 
@@ -159,6 +161,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 Enum(element, "SpecType", SpecType.MassSpectrum), Enum(element, "Algorithm", CpdMiningAlgorithm.Classic),
                 Details(element), Bool(element, "Manufactured", false), actualsInfo);
             AddResults(element, spectrum.AddResult, spectrum);
+            m_Analysis.Spectra.Add(spectrum);
             return spectrum;
         }
 

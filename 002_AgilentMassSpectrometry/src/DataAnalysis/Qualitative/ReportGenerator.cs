@@ -560,13 +560,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					else if (reportCommandParams.SelectedContents == ReportContents.AcqMethod)
 					{
 						// The acquisition method is copied as-is, so the writer is closed first;
-						// report.xml is then replaced under the report folder. The writer is
+						// the report file is then replaced by it. The writer is
 						// nulled, so no summary is written below.
 						iReportWriter.Dispose();
 						iReportWriter = null;
-						string acqMethodPath = selectedAnalyses[0].FilePath + "\\acqdata\\acqmethod.xml";
-						File.Delete(reportPath + "report.xml");
-						File.Copy(acqMethodPath, reportPath + "report.xml");
+						string acqMethodPath = selectedAnalyses[0].FilePath + "\\AcqData\\acqmethod.xml";
+						File.Delete(reportPath);
+						File.Copy(acqMethodPath, reportPath);
 						itemNumber = 1;
 					}
 					else if (reportCommandParams.SelectedContents != ReportContents.TraceAssociations)
@@ -1550,7 +1550,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 			DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
 			queryBuilder.ClearConditions();
-			queryBuilder.AddCondition(DataItemXMLAttrs.DataSourceID, CompareOptions.Equals, dataItem.ParentID);
+			queryBuilder.AddCondition(DataItemXMLAttrs.Id, CompareOptions.Equals, dataItem.ParentID);
 			IDataItem[] parent = appState.QueryForDataItems(queryBuilder);
 			ICompound dataCmpd = parent[0].DataObj as ICompound;
 			if(dataCmpd != null)

@@ -27,6 +27,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         // Flag to manually track disposal state
         private bool                        m_Disposed;
 
+        // The mzData file name
+        private string                      m_FileName;
+
         ///
         /// <summary>The ReportMzDataWriter constructor</summary>
         /// <param name="filename">The report file name.</param>
@@ -78,7 +81,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private bool OpenFile(string filename)
         {
             Trace.WriteLineIf(ts.TraceInfo,"OpenFile entered");
-
+            m_FileName = filename;
             Trace.WriteLineIf(ts.TraceInfo,"OpenFile exit");
             return true;
         }
@@ -141,7 +144,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             IDataAccess da  = selectedAnalyses[0].DataAccess;
 
             IMzDataExportParameter ep = new MzDataExportParameter();
-            ep.FileName             = paramSet.DestinationPath;
+            ep.FileName             = m_FileName;
             ep.UseDefaultFileName   = paramSet.UseDefaultFilename;
 
             // Each export setting is read from the application state by its own mzData key and
@@ -316,7 +319,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     IDataAccess da = analysis.DataAccess;
 
                     IMzDataExportParameter ep = new MzDataExportParameter();
-                    ep.FileName = paramSet.DestinationPath;
+                    ep.FileName = m_FileName;
                     ep.UseDefaultFileName = paramSet.UseDefaultFilename;
                     ep.MsChargeStateParameters = (IPSetChargeStateAssignment)appState.GetParameterSet(QualDAMethod.ParamKeyMzDataChargeStateAssignment);
                     ep.MsMsChargeStateParameters = (IPSetChargeStateAssignment)appState.GetParameterSet(QualDAMethod.ParamKeyMzDataMSMSChargeStateAssignment);

@@ -102,7 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       private void CheckStatus()
          {
             // A disposed writer reports ObjectDisposedException, while a writer whose stream was
-            // closed by CloseFile, for example after WriteDataItems, reports FieldAccessException
+            // closed by CloseFile reports FieldAccessException
             // instead.
             if (m_Disposed)
                {
@@ -696,22 +696,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             CheckStatus();
 
             int itemNumber = startingItemNumber;
-            bool appendData = false;
+            bool appendData = true;
 
             // The shared stream is closed before the loop because each data item writes straight
             // to reportPath itself; with m_Stream still open on that file the item writes would
-            // contend with it, and after this call CheckStatus rejects any further Write call on
-            // this writer.
+            // contend with it. It is opened again after the loop for the sections that follow.
             CloseFile();
 
             foreach (IDataItem item in selectednodes)
                {
-                  if (item.ItemType == ItemType.Compound || item.ItemType == ItemType.Spectrum)
+                  if ((item.ItemType == ItemType.Compound || item.ItemType == ItemType.Spectrum) && item.InnerDataObject is IFXData)
                      {
                         IFXData ifx = item.InnerDataObject as IFXData;
-                        // Only the first written item gets appendData false, so it starts the file
-                        // fresh and every later Compound or Spectrum item is appended after it;
-                        // skipped item types never reset the flag.
+                        // Every item is appended after what the file already holds (the file was
+                        // created by the constructor, and may hold a compound table).
                         ifx.WriteFile(reportPath, reportCommandParams.Delimiter, appendData);
 
 
@@ -720,6 +718,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         itemNumber++;
                      }
                }
+            m_Stream = new FileStream(reportPath, FileMode.Append, FileAccess.Write);
             #region Assertions and Traces
             Trace.WriteLineIf(ts.TraceInfo, "WriteDataItems exit");
             #endregion

@@ -86,7 +86,15 @@ namespace Agilent.MassSpectrometry.Example
                     plotReport.GeneratePlotReport();
                     break;
                 case "acqmethod":
-                    new AcquisitionMethodReportGenerator(appState, printOptions, commonSettings, analysisItems).GenerateAcquisitionMethodReport();
+                    try
+                    {
+                        new AcquisitionMethodReportGenerator(appState, printOptions, commonSettings, analysisItems).GenerateAcquisitionMethodReport();
+                    }
+                    catch (MSDAApplicationException e)
+                    {
+                        Console.Error.WriteLine(e.Message);
+                        return 1;
+                    }
                     break;
             }
             Console.WriteLine("Done.");

@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.MethodReportPlugin
 
         /// <summary>
         /// Reads AcqData/acqmethod.xml of the data file (a missing one is an ArgumentException for
-        /// "options", its message a format with the data file as {0}) and renders it to each
+        /// "options", its message the format "{0}" of the data file) and renders it to each
         /// output; an output whose template is missing raises Error.
         /// </summary>
         public void GenerateReport(string dataFilePath, IReportOptions[] reportOptions, bool waitForCompletion)
@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.MethodReportPlugin
             string methodPath = Path.Combine(Path.Combine(dataFilePath, MethodFolder), MethodFile);
             if (!File.Exists(methodPath))
             {
-                throw new ArgumentException("No acquisition method (" + MethodFolder + "/" + MethodFile + ") in {0}", "options");
+                throw new ArgumentException("{0}", "options");
             }
             XmlDocument method = new XmlDocument();
             method.XmlResolver = null;
@@ -57,7 +57,7 @@ namespace Agilent.MassSpectrometry.LCMSAcquisition.MethodReportPlugin
                 string destination = options.DestinationFilePath;
                 if (options.ReportOutputOption == ReportOutput.Printer && known != null && known.PrinterSettings != null)
                 {
-                    destination = "printer " + known.PrinterSettings.PrinterName;
+                    destination = "printer " + (known.PrinterSettings.IsDefaultPrinter ? "<Default>" : known.PrinterSettings.PrinterName);
                 }
                 Console.WriteLine("Acquisition method report: {0} of {1} ({2} settings) with template {3}{4}", options.ReportOutputOption,
                     methodPath, settings, template, string.IsNullOrEmpty(destination) ? string.Empty : " to " + destination);

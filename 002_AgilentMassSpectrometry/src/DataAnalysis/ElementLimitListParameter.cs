@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -16,6 +17,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return (List<IElementLimit>)RawValue; }
             set { RawValue = value; }
+        }
+
+        /// <summary>
+        /// The limits as "C(3-60), H(0-120)".
+        /// </summary>
+        public override string ValueString
+        {
+            get
+            {
+                return Value == null ? string.Empty : string.Join(", ", Value.ConvertAll(limit => string.Format(
+                    CultureInfo.InvariantCulture, "{0}({1}-{2})", limit.Element, limit.MinimumNumber, limit.MaximumNumber)).ToArray());
+            }
         }
     }
 }

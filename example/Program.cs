@@ -1,4 +1,5 @@
 using System;
+using Agilent.MassSpectrometry.DataAnalysis;
 
 namespace Agilent.MassSpectrometry.Example
 {
@@ -22,7 +23,16 @@ namespace Agilent.MassSpectrometry.Example
                 case "compound":
                 case "plot":
                 case "acqmethod":
-                    return ReportCommands.Run(args[0], rest);
+                    try
+                    {
+                        return ReportCommands.Run(args[0], rest);
+                    }
+                    catch (MSDAApplicationException e)
+                    {
+                        // The host shows the user messages of a failed report.
+                        Console.Error.WriteLine(e.Message);
+                        return 1;
+                    }
                 default:
                     Console.Error.WriteLine("usage: Example.exe chrom [chromatogram type] [seconds]");
                     Console.Error.WriteLine("       Example.exe report|analysis|compound|plot|acqmethod NAME.d... [Name=Value...]");

@@ -86,15 +86,7 @@ namespace Agilent.MassSpectrometry.Example
                     plotReport.GeneratePlotReport();
                     break;
                 case "acqmethod":
-                    try
-                    {
-                        new AcquisitionMethodReportGenerator(appState, printOptions, commonSettings, analysisItems).GenerateAcquisitionMethodReport();
-                    }
-                    catch (MSDAApplicationException e)
-                    {
-                        Console.Error.WriteLine(e.Message);
-                        return 1;
-                    }
+                    new AcquisitionMethodReportGenerator(appState, printOptions, commonSettings, analysisItems).GenerateAcquisitionMethodReport();
                     break;
             }
             Console.WriteLine("Done.");

@@ -41,10 +41,11 @@ namespace Agilent.MassSpectrometry.Example
             AnalysisReportSettings analysisSettings = new AnalysisReportSettings();
             CompoundReportSettings compoundSettings = new CompoundReportSettings();
             PlotReportSettings plotSettings = new PlotReportSettings();
+            PSetMassCalculator massCalculator = new PSetMassCalculator();
             string items;
             if (settings.TryGetValue("Items", out items))
                 settings.Remove("Items");
-            object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings }
+            object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings, massCalculator }
                 .Concat(appState.ParameterSets).ToArray();
             foreach (KeyValuePair<string, string> setting in settings)
             {
@@ -57,6 +58,18 @@ namespace Agilent.MassSpectrometry.Example
             string tableObject = reportCommand.TableObject as string;
             if (tableObject != null)
                 reportCommand.TableObject = appState.GetDataItem(int.Parse(tableObject, CultureInfo.InvariantCulture));
+            // The formula calculator window hands the formula results of the item, the mass
+            // calculator window its settings and the masses it computed.
+            IDataItem tableItem = reportCommand.TableObject as IDataItem;
+            if (reportCommand.SelectedContents == ReportContents.FormulaResults && tableItem != null)
+            {
+                IResultList results = tableItem.DataObj is ICompound ? ((ICompound)tableItem.DataObj).ResultList : ((IFXData)tableItem.DataObj).ResultList;
+                reportCommand.TableObject = new PsetStackAndResults<PSetStandaloneFormulaCalculator, DataAnalysis.FormulaCalculatorResults>(
+                    new[] { new PSetStandaloneFormulaCalculator() }, (DataAnalysis.FormulaCalculatorResults)results.ResultOfType(typeof(IFormulaCalculatorResults)));
+            }
+            if (reportCommand.SelectedContents == ReportContents.MassResults)
+                reportCommand.TableObject = new PsetStackAndResults<PSetMassCalculator, DataAnalysis.MassCalculatorResults>(
+                    new[] { massCalculator }, new DataAnalysis.Host.MassCalculatorResults(massCalculator));
 
             switch (command)
             {

@@ -76,7 +76,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                         AddItem(element, parent, ItemType.Chromatogram, group ?? ItemGroup.UserChromatograms, LoadChromatogram(element));
                         break;
                     case "Spectrum":
-                        AddItem(element, parent, ItemType.Spectrum, group ?? ItemGroup.UserSpectra, LoadSpectrum(element, parent.DataObj as ISpectrum));
+                        IMassSpectrum spectrum = (IMassSpectrum)LoadSpectrum(element, parent.DataObj as ISpectrum);
+                        m_Analysis.Spectra.Add(spectrum);
+                        AddItem(element, parent, ItemType.Spectrum, group ?? ItemGroup.UserSpectra, spectrum);
                         break;
                     case "Compound":
                         LoadCompound(element, parent);
@@ -161,7 +163,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 Enum(element, "SpecType", SpecType.MassSpectrum), Enum(element, "Algorithm", CpdMiningAlgorithm.Classic),
                 Details(element), Bool(element, "Manufactured", false), actualsInfo);
             AddResults(element, spectrum.AddResult, spectrum);
-            m_Analysis.Spectra.Add(spectrum);
             return spectrum;
         }
 

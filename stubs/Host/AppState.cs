@@ -20,6 +20,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         private List<DataItem> m_Items = new List<DataItem>();
         private Dictionary<string, IParameterSet> m_ParameterSets = new Dictionary<string, IParameterSet>();
         private QualDAMethod m_DAMethod;
+        private List<DataItem> m_MethodItems = new List<DataItem>();
 
         public AppState(string methodPath, string templateFolderPath, string intermediateDataLocation)
         {
@@ -49,6 +50,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataTofPeakFinder)
             };
             m_DAMethod = new QualDAMethod(methodPath, false, methodSets);
+            // The method editor's items (group AcqMethod), one per parameter set of the method,
+            // numbered down from -2 so that the ids of the analyses' items stay as they are.
+            foreach (IParameterSet set in methodSets)
+            {
+                int itemID = -2 - m_MethodItems.Count;
+                m_MethodItems.Add(new DataItem(itemID, -1, itemID, ItemType.File, ItemGroup.AcqMethod,
+                    new SettingsEditorItem(new[] { set.UsageKey }), new DisplayPreferences(set.DisplayName, true, false, null, null)));
+            }
 
             PSetLineDefinitions lines = new PSetLineDefinitions();
             lines.BaselineLineDefinition = new LineDefinition(Color.Gray);
@@ -100,7 +109,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
 
         public IDataItem[] QueryForDataItems(IDataItemQueryGenerator query)
         {
-            return m_Items.Where(item => query.Matches(item.AttributeValue)).ToArray<IDataItem>();
+            return m_Items.Concat(m_MethodItems).Where(item => query.Matches(item.AttributeValue)).ToArray<IDataItem>();
         }
 
         /// <summary>

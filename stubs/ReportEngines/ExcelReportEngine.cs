@@ -3,6 +3,7 @@
 // stand-in checks what it is handed and writes one console line per requested output.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -25,8 +26,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public event ExcelReportEngineErrorHandler errHandler;
 
         /// <summary>
-        /// Renders the report XML file destfile through the template macro of the folder
-        /// templatePath to the destination; cleanFiles deletes the folder of destfile afterwards.
+        /// Renders the report XML file destfile through the template macro (a file name, with or
+        /// without its extension) of the folder templatePath to the destination; cleanFiles deletes the folder of destfile afterwards.
         /// Returns false when an error went to errHandler.
         /// </summary>
         public bool CreateReport(string templatePath, string macro, string destfile, ReportDestination dest,
@@ -34,7 +35,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             try
             {
-                string template = CheckTemplate(string.IsNullOrEmpty(macro) ? null : Path.Combine(templatePath, macro));
+                string file = string.IsNullOrEmpty(macro) ? null : Path.Combine(templatePath, macro);
+                if (file != null && !File.Exists(file) && Directory.Exists(templatePath))
+                {
+                    file = Directory.GetFiles(templatePath, macro + ".*").FirstOrDefault() ?? file;
+                }
+                string template = CheckTemplate(file);
                 if (!File.Exists(destfile))
                 {
                     throw new FileNotFoundException("The report file does not exist.", destfile);

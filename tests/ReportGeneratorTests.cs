@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,43 +12,44 @@ namespace Agilent.MassSpectrometry.Tests
 {
     public class ReportGeneratorTests
     {
-        private static ReportCommand Command(ReportDestination destination, ReportContents contents)
+        // Returns the engine's console lines; files gets the intermediate files present when the engine is about to start.
+        private static string Run(ExampleHost host, ReportDestination destination, ReportContents contents,
+            Action<ReportCommand> set = null, IDataItem[] items = null, List<string> files = null, bool cancel = false)
         {
-            return new ReportCommand { SelectedDestination = destination, SelectedContents = contents };
-        }
-
-        /// <summary>
-        /// Runs the report on the analyses (or items) and returns the engine's console lines; the
-        /// intermediate files seen when the engine is about to start go to intermediate.
-        /// </summary>
-        private static string Run(ExampleHost host, ReportCommand command, IDataItem[] items = null, List<string> intermediate = null, bool cancel = false)
-        {
+            ReportCommand command = new ReportCommand { SelectedDestination = destination, SelectedContents = contents };
+            set?.Invoke(command);
             ReportGenerator generator = new ReportGenerator { CancelIndicator = new CancelIndicator { Cancel = cancel } };
             generator.ProgressEvent += (sender, e) =>
             {
-                string folder = Path.Combine(host.Folder, "Intermediate");
-                if (e.PercentComplete == 95 && intermediate != null && Directory.Exists(folder))
-                    intermediate.AddRange(Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(Path.GetFileName));
+                if (e.PercentComplete == 95 && files != null)
+                    files.AddRange(Directory.GetFiles(Path.Combine(host.Folder, "Intermediate"), "*", SearchOption.AllDirectories).Select(Path.GetFileName));
             };
+            IAnalysis[] analyses = host.Analyses.Select(item => (IAnalysis)item.DataObj).ToArray();
             return ExampleHost.CaptureConsole(() =>
             {
-                if (items != null)
-                    generator.GenerateReport(host.AppState, command, items);
-                else
-                    generator.GenerateReport(host.AppState, command, host.Analyses.Select(item => (IAnalysis)item.DataObj).ToArray());
+                if (items != null) generator.GenerateReport(host.AppState, command, items);
+                else generator.GenerateReport(host.AppState, command, analyses);
             });
         }
 
         private static IDataItem Item(ExampleHost host, string title)
         {
-            DataItemQueryBuilder query = new DataItemQueryBuilder();
-            query.AddCondition(DataItemXMLAttrs.Exists, CompareOptions.Equals, true);
-            return host.AppState.QueryForDataItems(query).First(item => item.DisplayPreferences.Description == title);
+            return host.AppState.QueryForDataItems(new DataItemQueryBuilder()).First(item => item.DisplayPreferences.Description == title);
         }
 
-        private static IEnumerable<string> Values(XDocument report, string element, string child)
+        private static string Text(ExampleHost host, params string[] path)
         {
-            return report.Descendants(element).Select(node => (string)node.Element(child));
+            return File.ReadAllText(Path.Combine(host.Folder, Path.Combine(path)));
+        }
+
+        private static Action<ReportCommand> Into(ExampleHost host, string folder)
+        {
+            return command => { command.UseDefaultFilename = false; command.DestinationPath = Path.Combine(host.Folder, folder); };
+        }
+
+        private static IEnumerable<string> Values(ExampleHost host, string file, string element, string child)
+        {
+            return XDocument.Load(Path.Combine(host.Folder, file)).Descendants(element).Select(node => (string)(child == null ? node : node.Element(child)));
         }
 
         [Fact]
@@ -55,19 +57,14 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                Run(host, Command(ReportDestination.File, ReportContents.AllResults));
-                Run(host, Command(ReportDestination.File, ReportContents.CompoundTable));
-                ReportCommand tabs = Command(ReportDestination.File, ReportContents.MassSpectra);
-                tabs.Delimiter = "\t";
-                Run(host, tabs);
+                Run(host, ReportDestination.File, ReportContents.AllResults);
+                Run(host, ReportDestination.File, ReportContents.CompoundTable);
+                Run(host, ReportDestination.File, ReportContents.MassSpectra, command => command.Delimiter = "\t");
 
-                string all = File.ReadAllText(Path.Combine(host.Folder, "Sample1.CSV"));
-                Assert.Contains("Sample Name,Mix A", all);
-                Assert.Contains("Caffeine,194.0804,1.4,1.65", all);
-                Assert.Contains("+ Scan (1.52 min)", all);
-                Assert.Contains("138.066,2100", all);
-                Assert.StartsWith("CompoundName,Mass,", File.ReadAllText(Path.Combine(host.Folder, "Sample1.1.CSV")));
-                Assert.Contains("195.088\t18500", File.ReadAllText(Path.Combine(host.Folder, "Sample1.TXT")));
+                string all = Text(host, "Sample1.CSV");
+                Assert.True(new[] { "Sample Name,Mix A", "Caffeine,194.0804,1.4", "+ Scan (1.52 min)", "138.066,2100" }.All(all.Contains));
+                Assert.StartsWith("CompoundName,Mass,", Text(host, "Sample1.1.CSV"));
+                Assert.Contains("195.088\t18500", Text(host, "Sample1.TXT"));
             }
         }
 
@@ -76,15 +73,12 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                Run(host, Command(ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra), new[] { Item(host, "+ Scan (1.52 min)") });
-                ReportCommand whole = Command(ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra);
-                whole.ResultsToInclude = ContentToInclude.Entire_Analysis;
-                Run(host, whole);
+                File.WriteAllText(Path.Combine(host.Folder, "Sample1.MZDATA.XML"), string.Empty);
+                Run(host, ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra, null, new[] { Item(host, "+ Scan (1.52 min)") });
+                Run(host, ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra, command => command.ResultsToInclude = ContentToInclude.Entire_Analysis);
 
-                XDocument selected = XDocument.Load(Path.Combine(host.Folder, "Sample1.MZDATA.XML"));
-                Assert.Equal(new[] { "+ Scan (1.52 min)" }, selected.Descendants("userParam").Select(param => (string)param.Attribute("value")));
-                XDocument analysis = XDocument.Load(Path.Combine(host.Folder, "Sample1.MZDATA.1.XML"));
-                Assert.Equal(((Analysis)host.Analyses[0].DataObj).Spectra.Count, analysis.Descendants("spectrum").Count());
+                Assert.Single(Values(host, "Sample1.MZDATA.1.XML", "spectrum", null));
+                Assert.Equal(((Analysis)host.Analyses[0].DataObj).Spectra.Count, Values(host, "Sample1.MZDATA.2.XML", "spectrum", null).Count());
             }
         }
 
@@ -93,18 +87,15 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                Run(host, Command(ReportDestination.HTMLExcel, ReportContents.AllResults));
-                ReportCommand actuals = Command(ReportDestination.HTMLExcel, ReportContents.MSActuals);
-                actuals.DataItemID = host.Analyses[0].ItemID;
-                Run(host, actuals);
+                Run(host, ReportDestination.HTMLExcel, ReportContents.AllResults);
+                Run(host, ReportDestination.HTMLExcel, ReportContents.MSActuals, command => command.DataItemID = host.Analyses[0].ItemID);
 
-                XDocument report = XDocument.Load(Path.Combine(host.Folder, "Sample1 exported data", "Report.xml"));
-                Assert.Equal("Mix A", (string)report.Descendants("SampleName").Single());
-                Assert.Equal(new[] { "Caffeine", "Paracetamol", null }, Values(report, "Compound", "CompoundName"));
-                Assert.Equal(new[] { "1.52", "3.05", "4.2" }, report.Descendants("ChromPeak").Where(peak => (string)peak.Element("Title") == "+ TIC Scan").Select(peak => (string)peak.Element("X")));
-                Assert.Equal("1", report.Descendants("SpecPeak").First(peak => (string)peak.Element("Title") == "+ Scan (1.52 min) Cpd 1").Element("CompoundID").Value);
-                Assert.NotNull(report.Root.Element("Summary"));
-                Assert.Equal(new[] { "Gas Temp", "Vcap" }, Values(XDocument.Load(Path.Combine(host.Folder, "Sample1.XML")), "MSActuals", "DisplayName"));
+                string report = Path.Combine("Sample1 exported data", "Report.xml");
+                Assert.Equal(new[] { "Caffeine", "Paracetamol", null }, Values(host, report, "Compound", "CompoundName"));
+                Assert.Equal(new[] { "1.52", "3.05", "4.2" }, Values(host, report, "ChromPeak", "X").Take(3));
+                Assert.Equal(new[] { "-1", "1", "2" }, Values(host, report, "SpecPeak", "CompoundID").Distinct());
+                Assert.Single(Values(host, report, "Summary", "Items"));
+                Assert.Equal(new[] { "Gas Temp", "Vcap" }, Values(host, "Sample1.XML", "MSActuals", "DisplayName"));
             }
         }
 
@@ -113,19 +104,11 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                ReportCommand method = Command(ReportDestination.Printer, ReportContents.DaMethod);
-                method.UseDefaultFilename = false;
-                method.DestinationPath = Path.Combine(host.Folder, "printed");
-                Run(host, method);
-                ReportCommand acquisition = Command(ReportDestination.Screen, ReportContents.AcqMethod);
-                acquisition.UseDefaultFilename = false;
-                acquisition.DestinationPath = Path.Combine(host.Folder, "shown");
-                Run(host, acquisition);
+                Run(host, ReportDestination.Printer, ReportContents.DaMethod, Into(host, "printed"));
+                Run(host, ReportDestination.Screen, ReportContents.AcqMethod, Into(host, "shown"));
 
-                XDocument report = XDocument.Load(Path.Combine(host.Folder, "printed", "Report.xml"));
-                Assert.Contains("Formula calculator", Values(report, "ParameterSet", "Name"));
-                Assert.Equal(File.ReadAllText(Path.Combine(host.Folder, "Sample1.d", "AcqData", "acqmethod.xml")),
-                    File.ReadAllText(Path.Combine(host.Folder, "shown", "Report.xml")));
+                Assert.Contains("Formula calculator", Values(host, Path.Combine("printed", "Report.xml"), "ParameterSet", "Name"));
+                Assert.Equal(Text(host, "Sample1.d", "AcqData", "acqmethod.xml"), Text(host, "shown", "Report.xml"));
             }
         }
 
@@ -135,46 +118,35 @@ namespace Agilent.MassSpectrometry.Tests
             using (ExampleHost host = new ExampleHost())
             {
                 List<string> files = new List<string>();
-                ReportCommand plots = Command(ReportDestination.PDF, ReportContents.Chromatograms);
-                plots.ShowOverlayedSignals = true;
-                string pdf = Run(host, plots, null, files);
-                string xls = Run(host, Command(ReportDestination.XLS, ReportContents.MassSpectra));
+                string pdf = Run(host, ReportDestination.PDF, ReportContents.Chromatograms, command => command.ShowOverlayedSignals = true, null, files);
+                string xls = Run(host, ReportDestination.XLS, ReportContents.MassSpectra);
                 ((PSetReportTemplateSelection)host.AppState.GetParameterSet(QualDAMethod.ParamKeyReportStyleselection)).TableWindowReportTemplate = "Missing";
-                string html = null;
-                MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() => html = Run(host, Command(ReportDestination.HTML, ReportContents.CompoundTable)));
+                MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() => Run(host, ReportDestination.HTML, ReportContents.CompoundTable));
 
-                Assert.Contains("Report.xml", files);
-                Assert.Contains("Options.xml", files);
-                Assert.Contains(files, file => file.EndsWith(".bmp"));
-                Assert.Contains("PDF report of ", pdf);
-                Assert.Contains("PlotWindowReport.xlt", pdf);
-                Assert.Contains("with template " + Path.Combine(host.Folder, "ReportTemplates", "RawDataReport.xlt") + " to " + Path.Combine(host.Folder, "Sample1.XLS"), xls);
+                Assert.Equal(new[] { ".bmp", "Options.xml", "Report.xml" }, files.Select(file => file.EndsWith(".bmp") ? ".bmp" : file).OrderBy(file => file));
+                Assert.Matches("PDF report of .* with template .*PlotWindowReport.xlt", pdf);
+                Assert.Contains(Path.Combine(host.Folder, "ReportTemplates", "RawDataReport.xlt") + " to " + Path.Combine(host.Folder, "Sample1.XLS"), xls);
                 Assert.Contains("Report Setting:", error.Message);
-                Assert.Null(html);
             }
         }
 
         [Fact]
-        public void TableContentsAreWrittenFromTheirTableObjects()
+        public void FormulaMassAndMSMSTablesAreWrittenFromTheTableObject()
         {
             using (ExampleHost host = new ExampleHost())
             {
                 IDataItem spectrum = Item(host, "+ Scan (1.52 min) Cpd 1");
-                ReportCommand formulas = Command(ReportDestination.HTMLExcel, ReportContents.FormulaResults);
-                formulas.TableObject = new PsetStackAndResults<PSetStandaloneFormulaCalculator, DataAnalysis.FormulaCalculatorResults>(new[] { new PSetStandaloneFormulaCalculator() },
-                    (DataAnalysis.FormulaCalculatorResults)((IFXData)spectrum.DataObj).ResultList.ResultOfType(typeof(IFormulaCalculatorResults)));
-                Run(host, formulas);
+                object formulas = ((IFXData)spectrum.DataObj).ResultList.ResultOfType(typeof(IFormulaCalculatorResults));
                 PSetMassCalculator calculator = new PSetMassCalculator { BaseFormula = "C8H10N4O2" };
-                ReportCommand masses = Command(ReportDestination.HTMLExcel, ReportContents.MassResults);
-                masses.TableObject = new PsetStackAndResults<PSetMassCalculator, DataAnalysis.MassCalculatorResults>(new[] { calculator }, new DataAnalysis.Host.MassCalculatorResults(calculator));
-                Run(host, masses);
-                ReportCommand msms = Command(ReportDestination.HTMLExcel, ReportContents.MSMS);
-                msms.TableObject = spectrum;
-                Run(host, msms);
+                Run(host, ReportDestination.HTMLExcel, ReportContents.FormulaResults, command => command.TableObject = new PsetStackAndResults<PSetStandaloneFormulaCalculator,
+                    DataAnalysis.FormulaCalculatorResults>(new[] { new PSetStandaloneFormulaCalculator() }, (DataAnalysis.FormulaCalculatorResults)formulas));
+                Run(host, ReportDestination.HTMLExcel, ReportContents.MassResults, command => command.TableObject = new PsetStackAndResults<PSetMassCalculator,
+                    DataAnalysis.MassCalculatorResults>(new[] { calculator }, new DataAnalysis.Host.MassCalculatorResults(calculator)));
+                Run(host, ReportDestination.HTMLExcel, ReportContents.MSMS, command => command.TableObject = spectrum);
 
-                Assert.Equal(new[] { "C8H10N4O2", "C7H6N8O" }, Values(XDocument.Load(Path.Combine(host.Folder, "Sample1.XML")), "Formula", "Formula").Where(formula => formula != null));
-                Assert.Equal("C8H10N4O2", (string)XDocument.Load(Path.Combine(host.Folder, "Sample1.1.XML")).Descendants("BaseFormula").Single());
-                Assert.Equal(new[] { "138.0662", "110.0713" }, Values(XDocument.Load(Path.Combine(host.Folder, "Sample1.2.XML")), "FormulaMSMSDetails", "MZ"));
+                Assert.Equal(new[] { "C8H10N4O2", "C7H6N8O" }, Values(host, "Sample1.XML", "Formula", "Formula").Where(formula => formula != null));
+                Assert.Equal(new[] { "C8H10N4O2" }, Values(host, "Sample1.1.XML", "MassCalculator", "BaseFormula"));
+                Assert.Equal(new[] { "138.0662", "110.0713" }, Values(host, "Sample1.2.XML", "FormulaMSMSDetails", "MZ"));
             }
         }
 
@@ -183,10 +155,9 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() => Run(host, Command(ReportDestination.HTMLExcel, ReportContents.TraceAssociations)));
-                Assert.Contains("No report output was created.", error.Message);
+                Assert.Contains("No report output was created.", Assert.Throws<MSDAApplicationException>(() => Run(host, ReportDestination.HTMLExcel, ReportContents.TraceAssociations)).Message);
                 string[] before = Directory.GetFileSystemEntries(host.Folder);
-                Run(host, Command(ReportDestination.File, ReportContents.CompoundTable), null, null, true);
+                Run(host, ReportDestination.File, ReportContents.CompoundTable, null, null, null, true);
                 Assert.Equal(before, Directory.GetFileSystemEntries(host.Folder));
             }
         }

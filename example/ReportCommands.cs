@@ -41,11 +41,10 @@ namespace Agilent.MassSpectrometry.Example
             AnalysisReportSettings analysisSettings = new AnalysisReportSettings();
             CompoundReportSettings compoundSettings = new CompoundReportSettings();
             PlotReportSettings plotSettings = new PlotReportSettings();
-            PSetMassCalculator massCalculator = new PSetMassCalculator();
             string items;
             if (settings.TryGetValue("Items", out items))
                 settings.Remove("Items");
-            object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings, massCalculator }
+            object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings }
                 .Concat(appState.ParameterSets).ToArray();
             foreach (KeyValuePair<string, string> setting in settings)
             {
@@ -67,6 +66,7 @@ namespace Agilent.MassSpectrometry.Example
                 reportCommand.TableObject = new PsetStackAndResults<PSetStandaloneFormulaCalculator, DataAnalysis.FormulaCalculatorResults>(
                     new[] { new PSetStandaloneFormulaCalculator() }, (DataAnalysis.FormulaCalculatorResults)results.ResultOfType(typeof(IFormulaCalculatorResults)));
             }
+            PSetMassCalculator massCalculator = appState.ParameterSets.OfType<PSetMassCalculator>().Single();
             if (reportCommand.SelectedContents == ReportContents.MassResults)
                 reportCommand.TableObject = new PsetStackAndResults<PSetMassCalculator, DataAnalysis.MassCalculatorResults>(
                     new[] { massCalculator }, new DataAnalysis.Host.MassCalculatorResults(massCalculator));

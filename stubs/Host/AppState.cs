@@ -69,6 +69,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
             {
                 new IntermediateReportData(intermediateDataLocation),
                 new PlotWindowReportOptions(),
+                new PSetMassCalculator(),
                 new PSetChromAnnotation(),
                 new PSetMSAnnotation(),
                 new PeakLabel(QualAppSettingsMethod.ParamKeyChromPeakLabel),

@@ -37,6 +37,8 @@ namespace Agilent.MassSpectrometry.Example
             ReportCommand reportCommand = new ReportCommand();
             PrintQualReportOptions printOptions = new PrintQualReportOptions();
             printOptions.SpecifiedReportDirectory = Path.Combine(Directory.GetCurrentDirectory(), "reports");
+            // The plot window prints all its plots in one report (one page each, or overlaid).
+            printOptions.SeparateReportPerDataFile = command != "plot";
             CommonReportSettings commonSettings = new CommonReportSettings();
             AnalysisReportSettings analysisSettings = new AnalysisReportSettings();
             CompoundReportSettings compoundSettings = new CompoundReportSettings();

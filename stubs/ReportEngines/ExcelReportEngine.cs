@@ -55,8 +55,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Renders Report.xml of the intermediate folder through the template (none when empty):
-        /// prints, previews, saves each name of fileNamesToSave with .xls and with .pdf as asked,
-        /// then deletes the folder when told to. Returns false when an error went to errHandler.
+        /// prints (or previews instead), saves each name of fileNamesToSave with .xls and .pdf as
+        /// asked, then deletes the folder when told to. Returns false when an error went to errHandler.
         /// </summary>
         public bool CreateReportNew(string templatePath, string temporaryResultFolder, bool print, bool printPreview,
             string printerPath, bool saveToXLS, bool saveToPDF, string[] fileNamesToSave, bool deleteTemporaryFolder,
@@ -70,7 +70,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     throw new FileNotFoundException("The report file does not exist.", report);
                 }
-                if (print)
+                if (print && !printPreview)
                 {
                     Console.WriteLine("ExcelReportEngine: print {0} with template {1} on printer {2}", report, template, printerPath);
                 }

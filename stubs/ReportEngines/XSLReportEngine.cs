@@ -20,8 +20,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             bool deleteTemporaryFolder, bool landscape, string pageSize, bool skipHeader, bool skipFooter);
 
         /// <summary>
-        /// Renders Report.xml of the folder through the template: shows, prints, previews and
-        /// saves each of filesToSave as asked, then deletes the folder when told to. Errors are
+        /// Renders Report.xml of the folder through the template: shows, prints (or previews
+        /// instead) and saves each of filesToSave as asked, then deletes the folder when told to. Errors are
         /// thrown to the caller.
         /// </summary>
         public static void GenerateReport(string reportFolder, string templateFile, string[] filesToSave,
@@ -43,7 +43,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 Console.WriteLine("XSLReportEngine: show {0} with template {1} ({2})", report, templateFile, layout);
             }
-            if (print)
+            if (print && !printPreview)
             {
                 Console.WriteLine("XSLReportEngine: print {0} with template {1} on printer {2} ({3})", report, templateFile, printerName, layout);
             }

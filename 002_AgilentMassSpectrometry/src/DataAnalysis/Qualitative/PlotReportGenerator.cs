@@ -72,7 +72,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // The intermediate file must be opened before anything is written to
                     // XmlTextWriter. The finally block closes it even if writing throws, so
                     // rendering below only ever reads a closed file.
-                    this.OpenIntermediateReportLocation(ReportStyleType.GraphicReport, plotsToReport);
+                    this.OpenIntermediateReportLocation(ReportStyleType.GraphicReport, Array.ConvertAll(plotsToReport, plot => this.AppState.GetDataItem(plot.DataSourceID)));
 
                     this.XmlTextWriter.WriteStartElement("Report");
 

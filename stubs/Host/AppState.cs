@@ -51,6 +51,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
             m_DAMethod = new QualDAMethod(methodPath, false, methodSets);
 
             PSetLineDefinitions lines = new PSetLineDefinitions();
+            foreach (Color color in new[] { Color.Blue, Color.Red, Color.Green, Color.DarkOrange, Color.Purple, Color.Teal })
+                lines.LineDefinitions.Add(new LineDefinition(color));
             lines.BaselineLineDefinition = new LineDefinition(Color.Gray);
             lines.BestIsotopePatternLineDefinition = new LineDefinition(Color.Red);
             lines.PlotFontSize = 8.25f;

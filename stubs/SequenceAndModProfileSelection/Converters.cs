@@ -24,7 +24,7 @@ namespace Agilent.MassSpectrometry.SequenceAndModProfileSelection
                     continue;
                 string kind = parts[0].Trim();
                 if (kind == "Sequence")
-                    sequences.Add(new SequenceIdentifier());
+                    sequences.Add(new SequenceIdentifier(parts[1].Trim()));
                 else if (kind == "ModificationProfile")
                     modificationProfiles.Add(new ModificationProfileIdentifier(parts[1].Trim()));
             }

@@ -3,9 +3,20 @@
 namespace Agilent.MassSpectrometry.SequenceAndModProfileSelection
 {
     /// <summary>
-    /// Identifies a selected sequence.
+    /// Identifies a selected sequence by name.
     /// </summary>
     public class SequenceIdentifier
     {
+        private string m_Name;
+
+        public SequenceIdentifier(string name)
+        {
+            m_Name = name;
+        }
+
+        public string Name
+        {
+            get { return m_Name; }
+        }
     }
 }

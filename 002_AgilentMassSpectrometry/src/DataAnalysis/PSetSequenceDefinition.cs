@@ -31,11 +31,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public IEnumerable<string> VariableModificationProfilesProtein { get; set; }
 
         /// <summary>
-        /// Takes the selected modification profiles as the variable modifications of the protein
-        /// and of its digest. The sequence identifier carries no data of the sequence to take.
+        /// Takes the selected sequence's name, and the selected modification profiles as the
+        /// variable modifications of the protein and of its digest.
         /// </summary>
         public void ImportSequenceAndModProfile(SequenceIdentifier sequence, List<ModificationProfileIdentifier> modificationProfiles)
         {
+            Name = sequence.Name;
             List<string> names = modificationProfiles.ConvertAll(profile => profile.Name);
             VariableModificationProfilesProtein = names;
             VariableModificationProfilesProteinDigest = names;

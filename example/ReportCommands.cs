@@ -45,7 +45,9 @@ namespace Agilent.MassSpectrometry.Example
             if (settings.TryGetValue("Items", out items))
                 settings.Remove("Items");
             object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings }
-                .Concat(appState.ParameterSets).ToArray();
+                .Concat(appState.ParameterSets)
+                .Concat(new object[] { ((IPSetReportTemplateSelection)appState.GetParameterSet(QualDAMethod.ParamKeyReportStyleselection)).PSetAvailableReportTemplates })
+                .ToArray();
             foreach (KeyValuePair<string, string> setting in settings)
             {
                 if (!Set(targets, setting.Key, setting.Value))

@@ -6,6 +6,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Host
@@ -78,6 +79,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                         break;
                     case "Compound":
                         LoadCompound(element, parent);
+                        break;
+                    case "SequenceResult":
+                        AddItem(element, parent, ItemType.SequenceResult, ItemGroup.SequenceGroup, new SequenceCoverageResult(
+                            ReadSequence(Children(element, "Sequence").First()), Number(element, "Coverage") ?? 0,
+                            Bool(element, "SequenceMatch", true), Number(element, "Mass") ?? 0));
                         break;
                 }
             }
@@ -183,7 +189,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         }
 
         /// <summary>
-        /// The peak list (Peak elements) and the DbHits, Formulas and LibraryHits results of an element.
+        /// The peak list (Peak elements) and the DbHits, Formulas, LibraryHits and CombinedID results
+        /// of an element.
         /// </summary>
         private void AddResults(XmlElement element, Action<IResult> add, ISpectrum target)
         {
@@ -233,10 +240,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 foreach (XmlElement hit in Children(libraryHits, "Hit"))
                 {
                     XmlElement library = Children(hit, "Spectrum").FirstOrDefault();
-                    result.Hits.Add(Attributes(hit, new SpectralLibrarySearchHit(++id, hit.GetAttribute("Structure"),
-                        library == null ? null : (ISpectrum)LoadSpectrum(library, null), target)));
+                    SpectralLibrarySearchHit libraryHit = Attributes(hit, new SpectralLibrarySearchHit(++id, hit.GetAttribute("Structure"),
+                        library == null ? null : (ISpectrum)LoadSpectrum(library, null), target));
+                    if (libraryHits.HasAttribute("Target"))
+                        m_References.Add(() => libraryHit.TargetSpectrum = (ISpectrum)m_ItemsById[libraryHits.GetAttribute("Target")].DataObj);
+                    result.Hits.Add(libraryHit);
                 }
                 add(result);
+            }
+            foreach (XmlElement combined in Children(element, "CombinedID"))
+            {
+                CombinedIDResults results = new CombinedIDResults();
+                foreach (XmlElement hit in Children(combined, "Hit"))
+                    results.Add(Attributes(hit, new MergedIDHit()));
+                foreach (XmlElement fragment in Children(combined, "FragmentIon"))
+                    results.Add(Properties(fragment, new FragmentIonPeak()));
+                add(results);
             }
         }
 
@@ -251,6 +270,47 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                     values.SetValue(attribute.Name, attribute.Value);
             }
             return values;
+        }
+
+        /// <summary>
+        /// Sets the properties named by the element's attributes.
+        /// </summary>
+        private static T Properties<T>(XmlElement element, T target)
+        {
+            foreach (XmlAttribute attribute in element.Attributes)
+            {
+                PropertyInfo property = typeof(T).GetProperty(attribute.Name);
+                property.SetValue(target, Convert.ChangeType(attribute.Value, property.PropertyType, CultureInfo.InvariantCulture), null);
+            }
+            return target;
+        }
+
+        /// <summary>
+        /// A sequence definition: Name, CombinedName, File, Type (SequenceType), Formula, MonoMass,
+        /// AverageMass, Reagents and the modification profile ids Profiles and DigestProfiles
+        /// ("a,b"), MissedCleavages; its Chain elements hold the chains' residues.
+        /// </summary>
+        public static PSetSequenceDefinition ReadSequence(XmlElement element)
+        {
+            PSetSequenceDefinition definition = new PSetSequenceDefinition();
+            definition.Name = element.GetAttribute("Name");
+            definition.CombinedName = element.GetAttribute("CombinedName");
+            definition.FileLocation = element.GetAttribute("File");
+            definition.ProteinSequenceType = Enum(element, "Type", SequenceType.Protein);
+            definition.ProteinFormula = element.GetAttribute("Formula");
+            definition.MonoisotopicMass = Number(element, "MonoMass") ?? 0;
+            definition.AverageMass = Number(element, "AverageMass") ?? 0;
+            definition.MissedCleavage = (int)(Number(element, "MissedCleavages") ?? 0);
+            definition.Reagents = List(element, "Reagents");
+            definition.VariableModificationProfilesProtein = List(element, "Profiles");
+            definition.VariableModificationProfilesProteinDigest = List(element, "DigestProfiles");
+            definition.Chains = Children(element, "Chain").Select(chain => string.Concat(chain.InnerText.Where(c => !char.IsWhiteSpace(c)))).ToList();
+            return definition;
+        }
+
+        private static List<string> List(XmlElement element, string name)
+        {
+            return element.GetAttribute(name).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(part => part.Trim()).ToList();
         }
 
         private static bool IsMS(ChromType chromType)

@@ -13,7 +13,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
     /// <summary>
     /// The data items of the loaded analyses and the parameter sets by usage key. The data
     /// analysis method is the folder methodPath; its method.xml, when there, gives the formula
-    /// calculator's element limits as ElementLimit elements (Element, Min, Max).
+    /// calculator's element limits as ElementLimit elements (Element, Min, Max), the sequences to
+    /// match as Sequence elements (see AnalysisLoader.ReadSequence) and the modification profiles
+    /// of the chemical data dictionary as ModificationProfile elements (Id, a GUID, and Name).
     /// </summary>
     public class AppState : IAppState
     {
@@ -41,6 +43,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 new SettingsSet("FormulaCalculator", "Formula calculator",
                     new ElementLimitListParameter("ElementLimits", "Element limits", ReadElementLimits(methodPath))),
                 new MatchingSource(),
+                new SequenceList(MethodElements(methodPath, "Sequence").Select(AnalysisLoader.ReadSequence)),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataChargeStateAssignment),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataMSMSChargeStateAssignment),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataPeakFilters),
@@ -74,6 +77,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 m_ParameterSets.Add(set.UsageKey, set);
             }
             ThreadErrorReporter = new ConsoleErrorReporter();
+            ChemDataDictionaryStore.Dictionary = new ChemDataDictionary(MethodElements(methodPath, "ModificationProfile")
+                .Select(element => new ModificationProfile(new Guid(element.GetAttribute("Id")), element.GetAttribute("Name"))));
         }
 
         /// <summary>
@@ -153,6 +158,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
             DataItem item = new DataItem(itemID, parentID, parentID < 0 ? itemID : dataSourceID, itemType, itemGroup, dataObj, displayPreferences);
             m_Items.Add(item);
             return item;
+        }
+
+        private static IEnumerable<XmlElement> MethodElements(string methodPath, string name)
+        {
+            string file = Path.Combine(methodPath, "method.xml");
+            if (!File.Exists(file))
+                return new XmlElement[0];
+            XmlDocument document = new XmlDocument();
+            document.Load(file);
+            return document.DocumentElement.ChildNodes.OfType<XmlElement>().Where(element => element.Name == name).ToList();
         }
 
         private static List<IElementLimit> ReadElementLimits(string methodPath)

@@ -15,7 +15,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         private static readonly ResultAttribute[] IntegerAttributes =
         {
             ResultAttribute.SpikesCount, ResultAttribute.Charge, ResultAttribute.HitCount, ResultAttribute.NumHits,
-            ResultAttribute.TopHitCount, ResultAttribute.BestHitIndex, ResultAttribute.NumSpectraHit
+            ResultAttribute.TopHitCount, ResultAttribute.BestHitIndex, ResultAttribute.NumSpectraHit, ResultAttribute.ProteinDeconvMatch
         };
 
         private List<ResultAttribute> m_Attributes = new List<ResultAttribute>();

@@ -116,7 +116,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
 
         public ISpectrum LibrarySpectrum { get; private set; }
 
-        public ISpectrum TargetSpectrum { get; private set; }
+        public ISpectrum TargetSpectrum { get; set; }
 
         public string Structure { get; private set; }
 

@@ -37,6 +37,8 @@ namespace Agilent.MassSpectrometry.Example
             ReportCommand reportCommand = new ReportCommand();
             PrintQualReportOptions printOptions = new PrintQualReportOptions();
             printOptions.SpecifiedReportDirectory = Path.Combine(Directory.GetCurrentDirectory(), "reports");
+            // The plot window prints all its plots in one report (one page each, or overlaid).
+            printOptions.SeparateReportPerDataFile = command != "plot";
             CommonReportSettings commonSettings = new CommonReportSettings();
             AnalysisReportSettings analysisSettings = new AnalysisReportSettings();
             CompoundReportSettings compoundSettings = new CompoundReportSettings();
@@ -45,7 +47,9 @@ namespace Agilent.MassSpectrometry.Example
             if (settings.TryGetValue("Items", out items))
                 settings.Remove("Items");
             object[] targets = new object[] { reportCommand, printOptions, commonSettings, analysisSettings, compoundSettings, plotSettings }
-                .Concat(appState.ParameterSets).ToArray();
+                .Concat(appState.ParameterSets)
+                .Concat(new object[] { ((IPSetReportTemplateSelection)appState.GetParameterSet(QualDAMethod.ParamKeyReportStyleselection)).PSetAvailableReportTemplates })
+                .ToArray();
             foreach (KeyValuePair<string, string> setting in settings)
             {
                 if (!Set(targets, setting.Key, setting.Value))

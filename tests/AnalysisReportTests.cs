@@ -116,8 +116,8 @@ namespace Agilent.MassSpectrometry.Tests
                 PrintQualReportOptions options = Options(host);
                 options.PrintReport = options.PrintPreview = options.SaveReport = true;
                 string[] lines = Run(host, options, new AnalysisReportSettings(), host.Analyses).Trim().Split('\n');
-                Assert.Equal(new[] { "print", "preview", "save" }, lines.Select(line => line.Split(' ')[1]));
-                Assert.EndsWith(".xls", lines[2].Trim());
+                Assert.Equal(new[] { "preview", "save" }, lines.Select(line => line.Split(' ')[1]));
+                Assert.EndsWith(".xls", lines[1].Trim());
 
                 options.PrintReport = options.SaveReport = false;
                 Assert.Equal(string.Empty, Run(host, options, new AnalysisReportSettings(), host.Analyses));

@@ -8,7 +8,7 @@
     <html>
       <body>
         <xsl:apply-templates select="Plot"/>
-        <p>Qualitative Analysis <xsl:value-of select="QualVersion"/></p>
+        <p>Version <xsl:value-of select="QualVersion"/></p>
       </body>
     </html>
   </xsl:template>

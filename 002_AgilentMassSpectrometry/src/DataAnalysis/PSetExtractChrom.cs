@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// chromatogram type decides merging, cycle sum and charge state limits). Setting an equal
     /// value raises nothing. Sets are equal when all their values are equal.
     /// </summary>
-    public class PSetExtractChrom : IParameterSet
+    public class PSetExtractChrom : ParameterSet
     {
         public const string KeyChromatogramType = "ChromatogramType";
         public const string KeyMSLevelFilter = "MSLevelFilter";
@@ -35,8 +34,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private const double MaxScanSegment = 1000;
         private const double MaxChargeState = 100;
 
-        private List<Parameter> m_Parameters = new List<Parameter>();
-        private bool m_Applicable = true;
         private IBDAFileInformation m_FileInformation;
         private double[] m_MzOfInterestSuggestions = new double[0];
         private IRange[] m_Transitions = new IRange[0];
@@ -51,55 +48,56 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Creates the set with its default values.
         /// </summary>
         public PSetExtractChrom()
+            : base("ExtractChrom", "Extract Chromatograms")
         {
-            m_Parameters.Add(new EnumParameter<ChromType>(KeyChromatogramType, "Chromatogram type", ChromType.TotalIonChrom,
+            Add(new EnumParameter<ChromType>(KeyChromatogramType, "Chromatogram type", ChromType.TotalIonChrom,
                 new ChromType[] { ChromType.TotalIonChrom, ChromType.RelTotalIonChrom, ChromType.EIC, ChromType.BPC, ChromType.NLC,
                                   ChromType.SIMIonChrom, ChromType.MRMChrom, ChromType.SpectrumChrom, ChromType.AccuMZChrom }));
-            m_Parameters.Add(new EnumParameter<MSLevel>(KeyMSLevelFilter, "MS level", MSLevel.All, (MSLevel[])Enum.GetValues(typeof(MSLevel))));
-            m_Parameters.Add(new EnumParameter<MSScanType>(KeyMSScanType, "Scan type", MSScanType.All, (MSScanType[])Enum.GetValues(typeof(MSScanType))));
-            m_Parameters.Add(new EnumParameter<IonPolarity>(KeyIonPolarity, "Polarity", IonPolarity.Both, (IonPolarity[])Enum.GetValues(typeof(IonPolarity))));
-            m_Parameters.Add(new RangeCollectionParameter(KeyMzOfInterestFilter, "m/z of interest", MassRanges(), 0, MaxMz));
-            m_Parameters.Add(new RangeParameter(KeyScanSegmentNumber, "Scan segment", Counts(new MinMaxRange()), 1, MaxScanSegment));
-            m_Parameters.Add(new RangeCollectionParameter(KeyIncludeMassRange, "Include mass range", MassRanges(), 0, MaxMz));
-            m_Parameters.Add(new Parameter(KeySingleChromatogram, "Merge multiple masses into one chromatogram", false));
-            m_Parameters.Add(new Parameter(KeyDoCycleSum, "Do cycle sum", false));
-            m_Parameters.Add(new RangeParameter(KeyChargeStateLimit, "Charge state limits", Counts(new MinMaxRange(1, 3)), -MaxChargeState, MaxChargeState));
-            m_Parameters.Add(new Parameter(KeyExtractOnePerScanSegment, "Extract one chromatogram per scan segment", false));
-            m_Parameters.Add(new EnumParameter<SingleMzExpansionMode>(KeySingleMzExpansionMode, "Single m/z expansion", SingleMzExpansionMode.Width, null));
-            m_Parameters.Add(new Parameter(KeySingleMzWidth, "Single m/z half-width", 0.5));
-            m_Parameters.Add(new Parameter(KeySinglePpmWidth, "Single m/z half-width (ppm)", 10.0));
-            m_Parameters.Add(new Parameter(KeyAsymmetricMzWidthLow, "m/z width below", 0.3));
-            m_Parameters.Add(new Parameter(KeyAsymmetricMzWidthHigh, "m/z width above", 0.7));
+            Add(new EnumParameter<MSLevel>(KeyMSLevelFilter, "MS level", MSLevel.All, (MSLevel[])Enum.GetValues(typeof(MSLevel))));
+            Add(new EnumParameter<MSScanType>(KeyMSScanType, "Scan type", MSScanType.All, (MSScanType[])Enum.GetValues(typeof(MSScanType))));
+            Add(new EnumParameter<IonPolarity>(KeyIonPolarity, "Polarity", IonPolarity.Both, (IonPolarity[])Enum.GetValues(typeof(IonPolarity))));
+            Add(new RangeCollectionParameter(KeyMzOfInterestFilter, "m/z of interest", MassRanges(), 0, MaxMz));
+            Add(new RangeParameter(KeyScanSegmentNumber, "Scan segment", Counts(new MinMaxRange()), 1, MaxScanSegment));
+            Add(new RangeCollectionParameter(KeyIncludeMassRange, "Include mass range", MassRanges(), 0, MaxMz));
+            Add(new Parameter(KeySingleChromatogram, "Merge multiple masses into one chromatogram", false));
+            Add(new Parameter(KeyDoCycleSum, "Do cycle sum", false));
+            Add(new RangeParameter(KeyChargeStateLimit, "Charge state limits", Counts(new MinMaxRange(1, 3)), -MaxChargeState, MaxChargeState));
+            Add(new Parameter(KeyExtractOnePerScanSegment, "Extract one chromatogram per scan segment", false));
+            Add(new EnumParameter<SingleMzExpansionMode>(KeySingleMzExpansionMode, "Single m/z expansion", SingleMzExpansionMode.Width, null));
+            Add(new Parameter(KeySingleMzWidth, "Single m/z half-width", 0.5));
+            Add(new Parameter(KeySinglePpmWidth, "Single m/z half-width (ppm)", 10.0));
+            Add(new Parameter(KeyAsymmetricMzWidthLow, "m/z width below", 0.3));
+            Add(new Parameter(KeyAsymmetricMzWidthHigh, "m/z width above", 0.7));
             this[KeyChargeStateLimit].Applicable = false;
         }
 
         public ChromType ChromatogramType
         {
-            get { return (ChromType)Get(KeyChromatogramType); }
+            get { return (ChromType)GetValue(KeyChromatogramType); }
             set { Set(KeyChromatogramType, value); }
         }
 
         public MSLevel MSLevelFilter
         {
-            get { return (MSLevel)Get(KeyMSLevelFilter); }
+            get { return (MSLevel)GetValue(KeyMSLevelFilter); }
             set { Set(KeyMSLevelFilter, value); }
         }
 
         public MSScanType MSScanTypeFilter
         {
-            get { return (MSScanType)Get(KeyMSScanType); }
+            get { return (MSScanType)GetValue(KeyMSScanType); }
             set { Set(KeyMSScanType, value); }
         }
 
         public IonPolarity IonPolarityFilter
         {
-            get { return (IonPolarity)Get(KeyIonPolarity); }
+            get { return (IonPolarity)GetValue(KeyIonPolarity); }
             set { Set(KeyIonPolarity, value); }
         }
 
         public RangeCollection MzOfInterestFilter
         {
-            get { return (RangeCollection)Get(KeyMzOfInterestFilter); }
+            get { return (RangeCollection)GetValue(KeyMzOfInterestFilter); }
             set { Set(KeyMzOfInterestFilter, value); }
         }
 
@@ -109,13 +107,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public IRange ScanSegmentNumber
         {
-            get { return (IRange)Get(KeyScanSegmentNumber); }
+            get { return (IRange)GetValue(KeyScanSegmentNumber); }
             set { Set(KeyScanSegmentNumber, value); }
         }
 
         public RangeCollection IncludeMassRanges
         {
-            get { return (RangeCollection)Get(KeyIncludeMassRange); }
+            get { return (RangeCollection)GetValue(KeyIncludeMassRange); }
             set { Set(KeyIncludeMassRange, value); }
         }
 
@@ -124,13 +122,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public bool SingleChromatogram
         {
-            get { return (bool)Get(KeySingleChromatogram); }
+            get { return (bool)GetValue(KeySingleChromatogram); }
             set { Set(KeySingleChromatogram, value); }
         }
 
         public bool DoCycleSum
         {
-            get { return (bool)Get(KeyDoCycleSum); }
+            get { return (bool)GetValue(KeyDoCycleSum); }
             set { Set(KeyDoCycleSum, value); }
         }
 
@@ -139,19 +137,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public IRange ChargeStateLimits
         {
-            get { return (IRange)Get(KeyChargeStateLimit); }
+            get { return (IRange)GetValue(KeyChargeStateLimit); }
             set { Set(KeyChargeStateLimit, value); }
         }
 
         public bool ExtractOneChromatogramPerScanSegment
         {
-            get { return (bool)Get(KeyExtractOnePerScanSegment); }
+            get { return (bool)GetValue(KeyExtractOnePerScanSegment); }
             set { Set(KeyExtractOnePerScanSegment, value); }
         }
 
         public SingleMzExpansionMode SingleMzExpansionMode
         {
-            get { return (SingleMzExpansionMode)Get(KeySingleMzExpansionMode); }
+            get { return (SingleMzExpansionMode)GetValue(KeySingleMzExpansionMode); }
             set { Set(KeySingleMzExpansionMode, value); }
         }
 
@@ -160,7 +158,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public double SingleMzWidth
         {
-            get { return (double)Get(KeySingleMzWidth); }
+            get { return (double)GetValue(KeySingleMzWidth); }
             set { Set(KeySingleMzWidth, value); }
         }
 
@@ -169,19 +167,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public double SinglePpmWidth
         {
-            get { return (double)Get(KeySinglePpmWidth); }
+            get { return (double)GetValue(KeySinglePpmWidth); }
             set { Set(KeySinglePpmWidth, value); }
         }
 
         public double AsymmetricMzWidthLow
         {
-            get { return (double)Get(KeyAsymmetricMzWidthLow); }
+            get { return (double)GetValue(KeyAsymmetricMzWidthLow); }
             set { Set(KeyAsymmetricMzWidthLow, value); }
         }
 
         public double AsymmetricMzWidthHigh
         {
-            get { return (double)Get(KeyAsymmetricMzWidthHigh); }
+            get { return (double)GetValue(KeyAsymmetricMzWidthHigh); }
             set { Set(KeyAsymmetricMzWidthHigh, value); }
         }
 
@@ -225,7 +223,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public bool Validate()
         {
-            foreach (Parameter parameter in m_Parameters)
+            foreach (IParameter parameter in Parameters)
             {
                 if (!parameter.IsValid)
                     return false;
@@ -240,7 +238,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             PSetExtractChrom clone = new PSetExtractChrom();
             clone.CopyFrom(this);
-            clone.m_Applicable = m_Applicable;
+            clone.Applicable = Applicable;
             clone.m_FileInformation = m_FileInformation;
             clone.SetSuggestions(m_MzOfInterestSuggestions, m_Transitions, m_SimIons);
             return clone;
@@ -253,10 +251,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         internal void CopyFrom(PSetExtractChrom source)
         {
             List<string> changed = new List<string>();
-            for (int i = 0; i < m_Parameters.Count; i++)
+            for (int i = 0; i < Parameters.Count; i++)
             {
-                Parameter parameter = m_Parameters[i];
-                object value = source.m_Parameters[i].RawValue;
+                Parameter parameter = (Parameter)Parameters[i];
+                object value = ((Parameter)source.Parameters[i]).RawValue;
                 if (value is RangeCollection)
                     value = ((RangeCollection)value).Copy();
                 else if (value is MinMaxRange)
@@ -265,60 +263,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 parameter.RawValue = value;
                 if (valueChanged)
                     AddChangedKeys(changed, parameter.UsageKey);
-                parameter.Applicable = source.m_Parameters[i].Applicable;
+                parameter.Applicable = source.Parameters[i].Applicable;
             }
             RaiseChanged(changed);
         }
 
-        #region IParameterSet
-
-        public IParameter this[string usageKey]
+        /// <summary>
+        /// True when every applicable parameter is within its limits.
+        /// </summary>
+        protected override bool IsValueValid()
         {
-            get
-            {
-                foreach (Parameter parameter in m_Parameters)
-                {
-                    if (parameter.UsageKey == usageKey)
-                        return parameter;
-                }
-                return null;
-            }
-        }
-
-        public string UsageKey
-        {
-            get { return "ExtractChrom"; }
-        }
-
-        public string DisplayName
-        {
-            get { return "Extract Chromatograms"; }
-        }
-
-        public bool Applicable
-        {
-            get { return m_Applicable; }
-            set { m_Applicable = value; }
-        }
-
-        public bool IsReportable
-        {
-            get { return true; }
-        }
-
-        public bool IsValid
-        {
-            get { return Validate(); }
+            return Validate();
         }
 
         /// <summary>
         /// The message of the first parameter that is not valid; empty when all are.
         /// </summary>
-        public string ValidationMessage
+        public override string ValidationMessage
         {
             get
             {
-                foreach (Parameter parameter in m_Parameters)
+                foreach (IParameter parameter in Parameters)
                 {
                     if (!parameter.IsValid)
                         return parameter.ValidationMessage;
@@ -327,37 +292,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
-        public string LimitString(bool extended)
-        {
-            return string.Empty;
-        }
-
-        public string ValueString
+        public override string ValueString
         {
             get { return DisplayName; }
         }
-
-        public IEnumerator<IParameter> GetEnumerator()
-        {
-            foreach (Parameter parameter in m_Parameters)
-                yield return parameter;
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        #endregion
 
         public override bool Equals(object obj)
         {
             PSetExtractChrom other = obj as PSetExtractChrom;
             if (other == null)
                 return false;
-            for (int i = 0; i < m_Parameters.Count; i++)
+            for (int i = 0; i < Parameters.Count; i++)
             {
-                if (!Equals(m_Parameters[i].RawValue, other.m_Parameters[i].RawValue))
+                if (!Equals(((Parameter)Parameters[i]).RawValue, ((Parameter)other.Parameters[i]).RawValue))
                     return false;
             }
             return true;
@@ -366,11 +313,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public override int GetHashCode()
         {
             return ChromatogramType.GetHashCode() ^ (MSLevelFilter.GetHashCode() << 4) ^ (MSScanTypeFilter.GetHashCode() << 8);
-        }
-
-        private object Get(string key)
-        {
-            return ((Parameter)this[key]).RawValue;
         }
 
         private void Set(string key, object value)

@@ -46,7 +46,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return !m_Applicable || IsValueValid(); }
         }
 
-        public string ValidationMessage
+        public virtual string ValidationMessage
         {
             get
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Host;
@@ -24,6 +25,14 @@ namespace Agilent.MassSpectrometry.Tests
             AppState = new AppState(Path.Combine(Folder, "Default.m"), Path.Combine(Folder, "ReportTemplates"),
                 Path.Combine(Folder, "Intermediate"));
             Analyses = new IDataItem[] { AppState.LoadAnalysis(Path.Combine(Folder, "Sample1.d")) };
+        }
+
+        /// <summary>
+        /// The one data item of that title.
+        /// </summary>
+        public IDataItem Item(string title)
+        {
+            return AppState.QueryForDataItems(new DataItemQueryBuilder()).Single(item => item.DisplayPreferences.Description == title);
         }
 
         /// <summary>

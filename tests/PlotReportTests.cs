@@ -56,11 +56,6 @@ namespace Agilent.MassSpectrometry.Tests
             return columns.ToArray();
         }
 
-        private static IDataItem Item(ExampleHost host, string title)
-        {
-            return host.AppState.QueryForDataItems(new DataItemQueryBuilder()).Single(item => item.DisplayPreferences.Description == title);
-        }
-
         [Fact]
         public void TwoShownChromatogramsGiveTwoPlotImagesOrOneOverlaid()
         {
@@ -90,7 +85,7 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                int[] visible = { Item(host, "+ Scan (0.00-5.00 min)").ItemID, Item(host, "+ EIC(195.0877) Scan").ItemID };
+                int[] visible = { host.Item("+ Scan (0.00-5.00 min)").ItemID, host.Item("+ EIC(195.0877) Scan").ItemID };
                 XDocument report = Report(Run(host, new PlotReportSettings { ResultsToInclude = ContentToInclude.OnlyVisiblePlots, VisibleDataItems = visible }));
 
                 Assert.Equal(visible.Select(id => id.ToString()), report.Descendants("PlotImage").Elements("ItemID").Select(id => id.Value));
@@ -105,7 +100,7 @@ namespace Agilent.MassSpectrometry.Tests
                 string marker = "+ Scan (1.40-1.65 min)", whole = "+ Scan (0.00-5.00 min)", deconv = "Deconvoluted (1.40-4.35 min)";
                 // The marker spectrum is zoomed to 130-230 (all 8 sticks), the whole-range one
                 // here to 150-200 (5 of its 9 sticks), the deconvoluted one not (3 sticks).
-                ((DisplayPreferences)Item(host, whole).DisplayPreferences).XZoomRange = new MinMaxRange(150, 200);
+                ((DisplayPreferences)host.Item(whole).DisplayPreferences).XZoomRange = new MinMaxRange(150, 200);
                 var expected = new[]
                 {
                     Tuple.Create(ReportContents.Spectrum_BetweenMarkers, new[] { marker }),
@@ -138,7 +133,7 @@ namespace Agilent.MassSpectrometry.Tests
                 PlottedColumns(engine, out size);
                 Assert.Equal(new Size(900, 800), size);
 
-                engine = Run(host, new PlotReportSettings { SelectedContents = ReportContents.CustomPlotArea, ResultsToInclude = ContentToInclude.OnlyVisiblePlots, VisibleDataItems = new[] { Item(host, "+ TIC Scan").ItemID } });
+                engine = Run(host, new PlotReportSettings { SelectedContents = ReportContents.CustomPlotArea, ResultsToInclude = ContentToInclude.OnlyVisiblePlots, VisibleDataItems = new[] { host.Item("+ TIC Scan").ItemID } });
                 Assert.Matches(@"^XSLReportEngine: preview \S+ with template \S+GraphicFullPageNoHeader\.xslt", engine);
 
                 MSDAApplicationException empty = Assert.Throws<MSDAApplicationException>(() => Run(host, new PlotReportSettings { ResultsToInclude = ContentToInclude.OnlyVisiblePlots }));

@@ -32,11 +32,6 @@ namespace Agilent.MassSpectrometry.Tests
             });
         }
 
-        private static IDataItem Item(ExampleHost host, string title)
-        {
-            return host.AppState.QueryForDataItems(new DataItemQueryBuilder()).First(item => item.DisplayPreferences.Description == title);
-        }
-
         private static string Text(ExampleHost host, params string[] path)
         {
             return File.ReadAllText(Path.Combine(host.Folder, Path.Combine(path)));
@@ -74,7 +69,7 @@ namespace Agilent.MassSpectrometry.Tests
             using (ExampleHost host = new ExampleHost())
             {
                 File.WriteAllText(Path.Combine(host.Folder, "Sample1.MZDATA.XML"), string.Empty);
-                Run(host, ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra, null, new[] { Item(host, "+ Scan (1.52 min)") });
+                Run(host, ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra, null, new[] { host.Item("+ Scan (1.52 min)") });
                 Run(host, ReportDestination.ResultsMzDataFile, ReportContents.MassSpectra, command => command.ResultsToInclude = ContentToInclude.Entire_Analysis);
 
                 Assert.Single(Values(host, "Sample1.MZDATA.1.XML", "spectrum", null));
@@ -135,7 +130,7 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                IDataItem spectrum = Item(host, "+ Scan (1.52 min) Cpd 1");
+                IDataItem spectrum = host.Item("+ Scan (1.52 min) Cpd 1");
                 object formulas = ((IFXData)spectrum.DataObj).ResultList.ResultOfType(typeof(IFormulaCalculatorResults));
                 PSetMassCalculator calculator = new PSetMassCalculator { BaseFormula = "C8H10N4O2" };
                 Run(host, ReportDestination.HTMLExcel, ReportContents.FormulaResults, command => command.TableObject = new PsetStackAndResults<PSetStandaloneFormulaCalculator,

@@ -65,10 +65,8 @@ namespace Agilent.MassSpectrometry.Tests
             using (ExampleHost host = new ExampleHost())
             {
                 string sample2 = Path.Combine(host.Folder, "Sample2.d");
-                Directory.CreateDirectory(sample2);
-                File.Copy(Path.Combine(host.Folder, "Sample1.d", "Analysis.xml"), Path.Combine(sample2, "Analysis.xml"));
                 AcquisitionMethodReportGenerator generator = Generator(host, new PrintQualReportOptions { PrintPreview = true },
-                    host.AppState.LoadAnalysis(sample2), host.Analyses[0]);
+                    host.LoadCopyOfSample1("Sample2"), host.Analyses[0]);
                 MSDAApplicationException error = null;
                 string output = ExampleHost.CaptureConsole(() => error = Assert.Throws<MSDAApplicationException>(generator.GenerateAcquisitionMethodReport));
                 Assert.Single(error.UserMessages);

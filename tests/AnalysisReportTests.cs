@@ -14,8 +14,7 @@ namespace Agilent.MassSpectrometry.Tests
     {
         private static PrintQualReportOptions Options(ExampleHost host)
         {
-            ((IntermediateReportData)host.AppState.GetParameterSet(QualAppSettingsMethod.ParamKeyIntermediateReportData))
-                .KeepIntermediateReportDirectories = true;
+            host.KeepIntermediateReports();
             return new PrintQualReportOptions { SpecifiedReportDirectory = Path.Combine(host.Folder, "reports") };
         }
 
@@ -84,10 +83,7 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                string second = Path.Combine(host.Folder, "Sample2.d");
-                Directory.CreateDirectory(second);
-                File.Copy(Path.Combine(host.Folder, "Sample1.d", "Analysis.xml"), Path.Combine(second, "Analysis.xml"));
-                IDataItem[] analyses = { host.Analyses[0], host.AppState.LoadAnalysis(second) };
+                IDataItem[] analyses = { host.Analyses[0], host.LoadCopyOfSample1("Sample2") };
                 PrintQualReportOptions options = Options(host);
                 options.SaveReport = true;
 

@@ -17,10 +17,13 @@ namespace Agilent.MassSpectrometry.Tests
         /// </summary>
         private static XmlDocument Run(ExampleHost host, IDataItem analysis, string template, Action<CompoundReportSettings> set = null)
         {
+            string intermediate = Path.Combine(host.Folder, "Intermediate");
+            if (Directory.Exists(intermediate))
+                Directory.Delete(intermediate, true);
             PSetReportTemplateSelection templates = (PSetReportTemplateSelection)host.AppState.GetParameterSet(QualDAMethod.ParamKeyReportStyleselection);
             ((AvailableReportTemplates)templates.PSetAvailableReportTemplates).Engine = ReportTemplateEngine.XSL;
             templates.CompoundReportTemplateXSL = template;
-            ((IntermediateReportData)host.AppState.GetParameterSet(QualAppSettingsMethod.ParamKeyIntermediateReportData)).KeepIntermediateReportDirectories = true;
+            host.KeepIntermediateReports();
             PrintQualReportOptions print = new PrintQualReportOptions { SaveReport = true, SpecifiedReportDirectory = Path.Combine(host.Folder, "reports") };
             CompoundReportSettings settings = new CompoundReportSettings();
             if (set != null)
@@ -31,7 +34,7 @@ namespace Agilent.MassSpectrometry.Tests
             string output = ExampleHost.CaptureConsole(generator.GenerateCompoundReport);
             Assert.Contains("XSLReportEngine: save", output);
             XmlDocument report = new XmlDocument();
-            report.Load(Path.Combine(Directory.GetDirectories(Path.Combine(host.Folder, "Intermediate")).Single(), "Report.xml"));
+            report.Load(Path.Combine(Directory.GetDirectories(intermediate).Single(), "Report.xml"));
             return report;
         }
 
@@ -94,7 +97,6 @@ namespace Agilent.MassSpectrometry.Tests
                 string templates = Path.Combine(host.Folder, "ReportTemplates");
                 File.WriteAllText(Path.Combine(templates, "AllInTable.xslt"), File.ReadAllText(Path.Combine(templates, "CompoundReport.xslt"))
                     .Replace("<xsl:output", "<xsl:variable name=\"ExcludeUnIdentifiedCompoundsFromCompoundTable\" select=\"false\"/><xsl:output"));
-                Directory.Delete(Path.Combine(host.Folder, "Intermediate"), true);
                 report = Run(host, null, "AllInTable", settings => settings.ExcludeUnIdentifiedCompoundsDetails = true);
                 Assert.Equal(new[] { "7", "13", "16" }, Texts(report, "/Report/CompoundTable/Compound/ItemID"));
                 Assert.Equal(new[] { "7", "13" }, Texts(report, "/Report/Compounds/CompoundDetails/ItemID"));
@@ -119,7 +121,6 @@ namespace Agilent.MassSpectrometry.Tests
                     row.Contains("True") ? "True" : row.Contains("False") ? "False" : "").ToArray());
                 Assert.Equal(new[] { "Pyroglutamate and C-terminal lysine", "Antibody glycoforms" }, Texts(report, "/Report/ModificationProfileTable/ProfileName"));
 
-                Directory.Delete(Path.Combine(host.Folder, "Intermediate"), true);
                 report = Run(host, protein, "CompoundReport");
                 Assert.Null(report.SelectSingleNode("/Report/ProteinSampleInformationTable"));
                 Assert.Null(report.SelectSingleNode("//OverlaidDeconvSpectrum"));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Host;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 
 namespace Agilent.MassSpectrometry.Tests
 {
@@ -25,6 +26,26 @@ namespace Agilent.MassSpectrometry.Tests
             AppState = new AppState(Path.Combine(Folder, "Default.m"), Path.Combine(Folder, "ReportTemplates"),
                 Path.Combine(Folder, "Intermediate"));
             Analyses = new IDataItem[] { AppState.LoadAnalysis(Path.Combine(Folder, "Sample1.d")) };
+        }
+
+        /// <summary>
+        /// Keeps the intermediate report folders (Report.xml, Options.xml, images) for reading.
+        /// </summary>
+        public void KeepIntermediateReports()
+        {
+            ((IntermediateReportData)AppState.GetParameterSet(QualAppSettingsMethod.ParamKeyIntermediateReportData)).KeepIntermediateReportDirectories = true;
+        }
+
+        /// <summary>
+        /// Loads a copy of Sample1.d's Analysis.xml (without its acquisition method) as the
+        /// analysis NAME.d.
+        /// </summary>
+        public IDataItem LoadCopyOfSample1(string name)
+        {
+            string path = Path.Combine(Folder, name + ".d");
+            Directory.CreateDirectory(path);
+            File.Copy(Path.Combine(Folder, "Sample1.d", "Analysis.xml"), Path.Combine(path, "Analysis.xml"));
+            return AppState.LoadAnalysis(path);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Agilent.MassSpectrometry.Tests
         /// </summary>
         private static string Run(ExampleHost host, PlotReportSettings settings)
         {
-            ((IntermediateReportData)host.AppState.GetParameterSet(QualAppSettingsMethod.ParamKeyIntermediateReportData)).KeepIntermediateReportDirectories = true;
+            host.KeepIntermediateReports();
             PrintQualReportOptions print = new PrintQualReportOptions { SeparateReportPerDataFile = false, SpecifiedReportDirectory = host.Folder };
             PlotReportGenerator generator = new PlotReportGenerator(host.AppState, print, new CommonReportSettings(),
                 (IPSetPlotWindowReportOptions)host.AppState.GetParameterSet(QualAppSettingsMethod.ParamKeyPlotReportOptions), settings);
@@ -32,7 +32,12 @@ namespace Agilent.MassSpectrometry.Tests
         /// </summary>
         private static XDocument Report(string engine)
         {
-            return XDocument.Load(Regex.Match(engine, @" (\S+Report\.xml) ").Groups[1].Value);
+            return XDocument.Load(ReportPath(engine));
+        }
+
+        private static string ReportPath(string engine)
+        {
+            return Regex.Match(engine, @" (\S+Report\.xml) ").Groups[1].Value;
         }
 
         /// <summary>
@@ -41,7 +46,7 @@ namespace Agilent.MassSpectrometry.Tests
         /// </summary>
         private static int[] PlottedColumns(string engine, out Size size)
         {
-            string folder = Path.GetDirectoryName(Regex.Match(engine, @" (\S+Report\.xml) ").Groups[1].Value);
+            string folder = Path.GetDirectoryName(ReportPath(engine));
             size = Size.Empty;
             var columns = new System.Collections.Generic.List<int>();
             foreach (XElement file in Report(engine).Descendants("PlotImage").Elements("File"))

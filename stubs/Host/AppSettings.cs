@@ -20,19 +20,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
         {
             Parameters.AddRange(parameters);
         }
-
-        /// <summary>
-        /// The value of one of the set's parameters.
-        /// </summary>
-        protected object Get(string usageKey)
-        {
-            return ((Parameter)this[usageKey]).RawValue;
-        }
-
-        protected void Set(string usageKey, object value)
-        {
-            ((Parameter)this[usageKey]).RawValue = value;
-        }
     }
 
     /// <summary>
@@ -50,20 +37,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
 
         public ReportOrientationType ReportOrientation
         {
-            get { return (ReportOrientationType)Get("ReportOrientation"); }
-            set { Set("ReportOrientation", value); }
+            get { return (ReportOrientationType)GetValue("ReportOrientation"); }
+            set { SetValue("ReportOrientation", value); }
         }
 
         public bool IncludeHeader
         {
-            get { return (bool)Get("IncludeHeader"); }
-            set { Set("IncludeHeader", value); }
+            get { return (bool)GetValue("IncludeHeader"); }
+            set { SetValue("IncludeHeader", value); }
         }
 
         public bool IncludeFooter
         {
-            get { return (bool)Get("IncludeFooter"); }
-            set { Set("IncludeFooter", value); }
+            get { return (bool)GetValue("IncludeFooter"); }
+            set { SetValue("IncludeFooter", value); }
         }
 
         /// <summary>

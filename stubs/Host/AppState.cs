@@ -38,13 +38,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
             templates.PlotWindowReportTemplate = "PlotWindowReport";
             templates.MSTuneReportTemplate = "MSTuneReport";
 
+            List<XmlElement> method = MethodElements(methodPath);
             List<IParameterSet> methodSets = new List<IParameterSet>
             {
                 templates,
                 new SettingsSet("FormulaCalculator", "Formula calculator",
-                    new ElementLimitListParameter("ElementLimits", "Element limits", ReadElementLimits(methodPath))),
+                    new ElementLimitListParameter("ElementLimits", "Element limits", method.Where(element => element.Name == "ElementLimit").Select(element => (IElementLimit)new ElementLimit(element.GetAttribute("Element"),
+                        int.Parse(element.GetAttribute("Min"), CultureInfo.InvariantCulture),
+                        int.Parse(element.GetAttribute("Max"), CultureInfo.InvariantCulture))).ToList())),
                 new MatchingSource(),
-                new SequenceList(MethodElements(methodPath, "Sequence").Select(AnalysisLoader.ReadSequence)),
+                new SequenceList(method.Where(element => element.Name == "Sequence").Select(AnalysisLoader.ReadSequence)),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataChargeStateAssignment),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataMSMSChargeStateAssignment),
                 new MzDataSettings(QualDAMethod.ParamKeyMzDataPeakFilters),
@@ -67,8 +70,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 lines.LineDefinitions.Add(new LineDefinition(color));
             lines.BaselineLineDefinition = new LineDefinition(Color.Gray);
             lines.BestIsotopePatternLineDefinition = new LineDefinition(Color.Red);
-            lines.PlotFontSize = 8.25f;
-            lines.PlotFontStyle = FontStyle.Regular;
 
             IEnumerable<IParameterSet> appSets = new IParameterSet[]
             {
@@ -87,7 +88,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
                 m_ParameterSets.Add(set.UsageKey, set);
             }
             ThreadErrorReporter = new ConsoleErrorReporter();
-            ChemDataDictionaryStore.Dictionary = new ChemDataDictionary(MethodElements(methodPath, "ModificationProfile")
+            ChemDataDictionaryStore.Dictionary = new ChemDataDictionary(method.Where(element => element.Name == "ModificationProfile")
                 .Select(element => new ModificationProfile(new Guid(element.GetAttribute("Id")), element.GetAttribute("Name"))));
         }
 
@@ -170,32 +171,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Host
             return item;
         }
 
-        private static IEnumerable<XmlElement> MethodElements(string methodPath, string name)
+        /// <summary>
+        /// The top-level elements of the method's method.xml; none when it is not there.
+        /// </summary>
+        private static List<XmlElement> MethodElements(string methodPath)
         {
             string file = Path.Combine(methodPath, "method.xml");
             if (!File.Exists(file))
-                return new XmlElement[0];
+                return new List<XmlElement>();
             XmlDocument document = new XmlDocument();
             document.Load(file);
-            return document.DocumentElement.ChildNodes.OfType<XmlElement>().Where(element => element.Name == name).ToList();
-        }
-
-        private static List<IElementLimit> ReadElementLimits(string methodPath)
-        {
-            List<IElementLimit> limits = new List<IElementLimit>();
-            string file = Path.Combine(methodPath, "method.xml");
-            if (File.Exists(file))
-            {
-                XmlDocument document = new XmlDocument();
-                document.Load(file);
-                foreach (XmlElement element in document.GetElementsByTagName("ElementLimit"))
-                {
-                    limits.Add(new ElementLimit(element.GetAttribute("Element"),
-                        int.Parse(element.GetAttribute("Min"), CultureInfo.InvariantCulture),
-                        int.Parse(element.GetAttribute("Max"), CultureInfo.InvariantCulture)));
-                }
-            }
-            return limits;
+            return document.DocumentElement.ChildNodes.OfType<XmlElement>().ToList();
         }
     }
 

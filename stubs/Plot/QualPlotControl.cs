@@ -91,7 +91,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public void AddItem(IDataItem iDataItem, bool initiatedHere)
         {
-            m_Display.AddItem(iDataItem, initiatedHere);
             IFXData data = iDataItem.DataObj as IFXData;
             ISpectralLibrarySearchResult search = data == null || data.ResultList == null ? null :
                 data.ResultList.ResultOfType(typeof(ISpectralLibrarySearchResult)) as ISpectralLibrarySearchResult;
@@ -99,6 +98,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (hit != null)
             {
                 ShowSpectralDifference(iDataItem, hit.LibrarySpectrum, hit.TargetSpectrum);
+            }
+            else
+            {
+                m_Display.AddItem(iDataItem, initiatedHere);
             }
         }
 

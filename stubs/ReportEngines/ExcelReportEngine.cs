@@ -71,11 +71,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             try
             {
                 string template = CheckTemplate(templatePath);
-                string report = Path.Combine(temporaryResultFolder, ReportFileName);
-                if (!File.Exists(report))
-                {
-                    throw new FileNotFoundException("The report file does not exist.", report);
-                }
+                string report = CheckReport(temporaryResultFolder);
                 if (print && !printPreview)
                 {
                     Console.WriteLine("ExcelReportEngine: print {0} with template {1} on printer {2}", report, template, printerPath);
@@ -112,7 +108,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// The template file name, or "(none)" when no template is named; a named template that
         /// does not exist is a FileNotFoundException.
         /// </summary>
-        private static string CheckTemplate(string template)
+        internal static string CheckTemplate(string template)
         {
             if (string.IsNullOrEmpty(template))
             {
@@ -123,6 +119,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 throw new FileNotFoundException("The report template does not exist.", template);
             }
             return template;
+        }
+
+        /// <summary>
+        /// The folder's Report.xml; a missing one is a FileNotFoundException.
+        /// </summary>
+        internal static string CheckReport(string folder)
+        {
+            string report = Path.Combine(folder, ReportFileName);
+            if (!File.Exists(report))
+            {
+                throw new FileNotFoundException("The report file does not exist.", report);
+            }
+            return report;
         }
     }
 }

@@ -12,7 +12,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public static class XSLReportEngine
     {
-        private const string ReportFileName = "Report.xml";
         private const string XslNamespace = "http://www.w3.org/1999/XSL/Transform";
 
         public delegate void GenerateReportDelegate(string reportFolder, string templateFile, string[] filesToSave,
@@ -28,15 +27,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             bool showReport, string outputFormat, bool print, bool printPreview, string printerName,
             bool deleteTemporaryFolder, bool landscape, string pageSize, bool skipHeader, bool skipFooter)
         {
-            if (!string.IsNullOrEmpty(templateFile) && !File.Exists(templateFile))
-            {
-                throw new FileNotFoundException("The report template does not exist.", templateFile);
-            }
-            string report = Path.Combine(reportFolder, ReportFileName);
-            if (!File.Exists(report))
-            {
-                throw new FileNotFoundException("The report file does not exist.", report);
-            }
+            ExcelReportEngine.CheckTemplate(templateFile);
+            string report = ExcelReportEngine.CheckReport(reportFolder);
             string layout = string.Format("{0} {1}{2}{3}", landscape ? "landscape" : "portrait", pageSize,
                 skipHeader ? ", no header" : string.Empty, skipFooter ? ", no footer" : string.Empty);
             if (showReport)

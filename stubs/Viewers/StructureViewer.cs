@@ -70,15 +70,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             string structure = null;
             ISpectralLibrarySearchResult library = results.ResultOfType(typeof(ISpectralLibrarySearchResult)) as ISpectralLibrarySearchResult;
             ICpdDbSearchResults database = results.ResultOfType(typeof(ICpdDbSearchResults)) as ICpdDbSearchResults;
-            if (library != null && library.GetBest() != null)
+            ISpectralLibrarySearchHit libraryHit = library == null ? null : library.GetBest();
+            ICpdDbSearchHit databaseHit = database == null || database.Count == 0 ? null : database[0].BestHit;
+            if (libraryHit != null)
             {
-                structure = library.GetBest().Structure;
-                title = library.GetBest().CompoundName;
+                structure = libraryHit.Structure;
+                title = libraryHit.CompoundName;
             }
-            else if (database != null && database.Count > 0 && database[0].BestHit != null)
+            else if (databaseHit != null)
             {
-                structure = database[0].BestHit.Structure;
-                title = database[0].BestHit.CompoundName;
+                structure = databaseHit.Structure;
+                title = databaseHit.CompoundName;
             }
             if (string.IsNullOrEmpty(structure))
             {

@@ -21,14 +21,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// The x and y values of the data's points (none when it gives none) and the number of
+        /// whole points among them.
+        /// </summary>
+        internal static int ReadPoints(object data, out double[] xValues, out double[] yValues)
+        {
+            IPlotPoints points = data as IPlotPoints;
+            xValues = points == null || points.XValues == null ? new double[0] : points.XValues;
+            yValues = points == null || points.YValues == null ? new double[0] : points.YValues;
+            return Math.Min(xValues.Length, yValues.Length);
+        }
+
+        /// <summary>
         /// Writes the XYData element at the writer's current position.
         /// </summary>
         public void WriteToXml(XmlTextWriter writer)
         {
-            IPlotPoints points = m_FXData as IPlotPoints;
-            double[] xValues = points == null || points.XValues == null ? new double[0] : points.XValues;
-            double[] yValues = points == null || points.YValues == null ? new double[0] : points.YValues;
-            int count = Math.Min(xValues.Length, yValues.Length);
+            double[] xValues, yValues;
+            int count = ReadPoints(m_FXData, out xValues, out yValues);
 
             writer.WriteStartElement("XYData");
             writer.WriteElementString("Title", m_FXData.Title);

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
-using Agilent.MassSpectrometry.GUI.Plot;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -83,7 +82,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             settings.Encoding = new UTF8Encoding(false);
             using (XmlWriter writer = XmlWriter.Create(m_Parameters.FileName, settings))
             {
-                string sampleName = SampleValue("SampleName") ?? FileBaseName(m_Parameters.FileName);
+                Dictionary<string, string> sample = SampleValues();
+                string sampleName = Value(sample, "SampleName") ?? FileBaseName(m_Parameters.FileName);
                 writer.WriteStartDocument();
                 writer.WriteStartElement("mzData");
                 writer.WriteAttributeString("version", MzDataVersion);
@@ -95,7 +95,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 writer.WriteAttributeString("address", "http://psidev.sourceforge.net/ontology/");
                 writer.WriteEndElement();
 
-                WriteDescription(writer, sampleName);
+                WriteDescription(writer, sampleName, sample);
 
                 writer.WriteStartElement("spectrumList");
                 writer.WriteAttributeString("count", m_Spectra.Count.ToString(CultureInfo.InvariantCulture));
@@ -110,18 +110,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_Spectra = null;
         }
 
-        private void WriteDescription(XmlWriter writer, string sampleName)
+        private void WriteDescription(XmlWriter writer, string sampleName, Dictionary<string, string> sample)
         {
             writer.WriteStartElement("description");
             writer.WriteStartElement("admin");
             writer.WriteElementString("sampleName", sampleName);
             writer.WriteStartElement("contact");
-            writer.WriteElementString("name", SampleValue("OperatorName") ?? string.Empty);
+            writer.WriteElementString("name", Value(sample, "OperatorName") ?? string.Empty);
             writer.WriteElementString("institution", string.Empty);
             writer.WriteEndElement();
             writer.WriteEndElement();
 
-            string instrument = SampleValue("InstrumentName");
+            string instrument = Value(sample, "InstrumentName");
             IBDAFileInformation fileInformation = m_DataAccess == null ? null : m_DataAccess.FileInformation;
             if (instrument == null && fileInformation != null && fileInformation.MSScanFileInformation != null)
             {
@@ -148,10 +148,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private static void WriteSpectrum(XmlWriter writer, int spectrumNumber, IMassSpectrum spectrum)
         {
-            IPlotPoints points = spectrum as IPlotPoints;
-            double[] mz = points == null || points.XValues == null ? new double[0] : points.XValues;
-            double[] intensity = points == null || points.YValues == null ? new double[0] : points.YValues;
-            int count = Math.Min(mz.Length, intensity.Length);
+            double[] mz, intensity;
+            int count = MsExImAdapter.ReadPoints(spectrum, out mz, out intensity);
             IMSDetails details = spectrum.Description == null ? null : spectrum.Description.MSDetails;
 
             writer.WriteStartElement("spectrum");
@@ -232,29 +230,37 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// The display value of a sample-information entry, matched by its internal name without
-        /// spaces; null when the analysis has none.
+        /// The display values of the analysis's sample-information entries by their internal
+        /// names without spaces (the first entry of a name); empty when the analysis has none.
         /// </summary>
-        private string SampleValue(string name)
+        private Dictionary<string, string> SampleValues()
         {
+            Dictionary<string, string> values = new Dictionary<string, string>();
             DataSet sampleData = m_DataAccess == null ? null : m_DataAccess.GetSampleData(SampleCategory.SampleInformation);
             if (sampleData == null || sampleData.Tables.Count == 0)
             {
-                return null;
+                return values;
             }
             DataTable table = sampleData.Tables[0];
             if (!table.Columns.Contains("InternalName") || !table.Columns.Contains("DisplayValue"))
             {
-                return null;
+                return values;
             }
             foreach (DataRow row in table.Rows)
             {
-                if (row["InternalName"].ToString().Replace(" ", string.Empty) == name)
+                string name = row["InternalName"].ToString().Replace(" ", string.Empty);
+                if (!values.ContainsKey(name))
                 {
-                    return row["DisplayValue"].ToString();
+                    values.Add(name, row["DisplayValue"].ToString());
                 }
             }
-            return null;
+            return values;
+        }
+
+        private static string Value(Dictionary<string, string> values, string name)
+        {
+            string value;
+            return values.TryGetValue(name, out value) ? value : null;
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the spectral-peak package's attribute definitions (not this project's code):
 // the attributes a spectral peak carries, with their info.
-using System;
 using System.Collections.Generic;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.MsPeak
@@ -16,11 +15,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsPeak
                 if (s_Dictionary == null)
                 {
                     Dictionary<ResultAttribute, ResultAttributeInfo> d = new Dictionary<ResultAttribute, ResultAttributeInfo>();
-                    d.Add(ResultAttribute.MZ, new ResultAttributeInfo("m/z", typeof(double)));
-                    d.Add(ResultAttribute.Abundance, new ResultAttributeInfo("Abund", typeof(double)));
-                    d.Add(ResultAttribute.Height, new ResultAttributeInfo("Height", typeof(double)));
-                    d.Add(ResultAttribute.Charge, new ResultAttributeInfo("Z", typeof(int)));
-                    d.Add(ResultAttribute.Algorithm, new ResultAttributeInfo("Algorithm", typeof(string)));
+                    d.Add(ResultAttribute.MZ, new ResultAttributeInfo());
+                    d.Add(ResultAttribute.Abundance, new ResultAttributeInfo());
+                    d.Add(ResultAttribute.Height, new ResultAttributeInfo());
+                    d.Add(ResultAttribute.Charge, new ResultAttributeInfo());
+                    d.Add(ResultAttribute.Algorithm, new ResultAttributeInfo());
                     s_Dictionary = d;
                 }
                 return s_Dictionary;

@@ -223,12 +223,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public bool Validate()
         {
-            foreach (IParameter parameter in Parameters)
-            {
-                if (!parameter.IsValid)
-                    return false;
-            }
-            return true;
+            return IsValueValid();
         }
 
         /// <summary>
@@ -266,30 +261,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 parameter.Applicable = source.Parameters[i].Applicable;
             }
             RaiseChanged(changed);
-        }
-
-        /// <summary>
-        /// True when every applicable parameter is within its limits.
-        /// </summary>
-        protected override bool IsValueValid()
-        {
-            return Validate();
-        }
-
-        /// <summary>
-        /// The message of the first parameter that is not valid; empty when all are.
-        /// </summary>
-        public override string ValidationMessage
-        {
-            get
-            {
-                foreach (IParameter parameter in Parameters)
-                {
-                    if (!parameter.IsValid)
-                        return parameter.ValidationMessage;
-                }
-                return string.Empty;
-            }
         }
 
         public override string ValueString

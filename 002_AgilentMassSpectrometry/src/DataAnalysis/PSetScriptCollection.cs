@@ -14,13 +14,5 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             Add(new StringCollectionParameter(KeyScripts, "Scripts", new List<string>()));
         }
-
-        /// <summary>
-        /// The ids of the scripts, in the order they run.
-        /// </summary>
-        public List<string> ScriptIDs
-        {
-            get { return (List<string>)GetValue(KeyScripts); }
-        }
     }
 }

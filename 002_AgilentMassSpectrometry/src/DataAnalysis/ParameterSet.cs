@@ -56,6 +56,35 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>
+        /// True when every parameter of the set is valid.
+        /// </summary>
+        protected override bool IsValueValid()
+        {
+            foreach (IParameter parameter in Parameters)
+            {
+                if (!parameter.IsValid)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The message of the first parameter that is not valid; empty when all are.
+        /// </summary>
+        public override string ValidationMessage
+        {
+            get
+            {
+                foreach (IParameter parameter in Parameters)
+                {
+                    if (!parameter.IsValid)
+                        return parameter.ValidationMessage;
+                }
+                return string.Empty;
+            }
+        }
+
         public IEnumerator<IParameter> GetEnumerator()
         {
             return Parameters.GetEnumerator();

@@ -696,7 +696,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             CheckStatus();
 
             int itemNumber = startingItemNumber;
-            bool appendData = true;
 
             // The shared stream is closed before the loop because each data item writes straight
             // to reportPath itself; with m_Stream still open on that file the item writes would
@@ -710,10 +709,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         IFXData ifx = item.InnerDataObject as IFXData;
                         // Every item is appended after what the file already holds (the file was
                         // created by the constructor, and may hold a compound table).
-                        ifx.WriteFile(reportPath, reportCommandParams.Delimiter, appendData);
-
-
-                        appendData = true;
+                        ifx.WriteFile(reportPath, reportCommandParams.Delimiter, true);
 
                         itemNumber++;
                      }

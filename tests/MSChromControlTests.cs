@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Host;
 using Xunit;
 
 namespace Agilent.MassSpectrometry.Tests
@@ -35,10 +36,11 @@ namespace Agilent.MassSpectrometry.Tests
             m_Form.Dispose();
         }
 
-        private IParamControl Open(ChromType type)
+        private IParamControl Open(ChromType type, IBDAFileInformation fileInformation = null)
         {
             PSetExtractChrom original = new PSetExtractChrom();
             original.ChromatogramType = type;
+            original.FileInformation = fileInformation;
             m_Current = original.Clone();
             PSetReferences[] psets = new PSetReferences[1];
             psets[0].OriginalPSet = original;
@@ -104,6 +106,18 @@ namespace Agilent.MassSpectrometry.Tests
             Enter("m_textChargeStateLimits", "-2--3");
 
             Assert.Equal(new MinMaxRange(-2, -3), m_Current.ChargeStateLimits);
+        }
+
+        [Fact]
+        public void CycleSumIsApplicableOnlyWithFixedCycleLengthData()
+        {
+            Open(ChromType.TotalIonChrom, new FileInformation(SeparationTechnique.Chromatography, IRMStatus.Success, DeviceType.Q1Scan, new[] { 1 }, true));
+            Assert.True(m_Current[PSetExtractChrom.KeyDoCycleSum].Applicable);
+            Assert.True(m_Control.Controls["m_ChkBoxDoCycleSum"].Visible);
+
+            Open(ChromType.TotalIonChrom, new FileInformation(SeparationTechnique.Chromatography, IRMStatus.Success, DeviceType.Q1Scan, new[] { 1 }, false));
+            Assert.False(m_Current[PSetExtractChrom.KeyDoCycleSum].Applicable);
+            Assert.False(m_Control.Controls["m_ChkBoxDoCycleSum"].Visible);
         }
 
         [Fact]

@@ -217,6 +217,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							if (null != psetCurrent)
 							{
 								this.m_OriginalParamSet = psetOriginal;
+								// The previous set stops driving this control; removing keeps a single
+								// subscription when the same set is assigned twice. Removing a handler
+								// that was never added does nothing.
+								if (null != this.m_CurrentParamSet)
+									this.m_CurrentParamSet.ParameterChangedEvent -= new ParameterChangedEventHandler(m_CurrentParamSet_ParameterChangedEvent);
 								this.m_CurrentParamSet  = psetCurrent;
 								this.m_PSets[0].OriginalPSet = this.m_OriginalParamSet;
 								this.m_PSets[0].CurrentPSet  = this.m_CurrentParamSet;
@@ -237,10 +242,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								// The first keystroke after a new set is assigned must fire
 								// PartialDataChangeEvent again.
 								m_EventRaised = false;
-								// Removing before adding keeps a single subscription when the same
-								// set is assigned twice. Removing a handler that was never added
-								// does nothing.
-								m_CurrentParamSet.ParameterChangedEvent -= new ParameterChangedEventHandler(m_CurrentParamSet_ParameterChangedEvent);
 								m_CurrentParamSet.ParameterChangedEvent += new ParameterChangedEventHandler(m_CurrentParamSet_ParameterChangedEvent);
 								
 								return;

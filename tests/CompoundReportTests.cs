@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -36,6 +37,19 @@ namespace Agilent.MassSpectrometry.Tests
             XmlDocument report = new XmlDocument();
             report.Load(Path.Combine(Directory.GetDirectories(intermediate).Single(), "Report.xml"));
             return report;
+        }
+
+        /// <summary>
+        /// Loads Protein1.d after the edit of its Analysis.xml.
+        /// </summary>
+        private static IDataItem LoadProtein1(ExampleHost host, Action<XmlDocument> edit)
+        {
+            string file = Path.Combine(host.Folder, "Protein1.d", "Analysis.xml");
+            XmlDocument analysis = new XmlDocument();
+            analysis.Load(file);
+            edit(analysis);
+            analysis.Save(file);
+            return host.AppState.LoadAnalysis(Path.GetDirectoryName(file));
         }
 
         private static string[] Texts(XmlDocument report, string xpath)
@@ -132,18 +146,45 @@ namespace Agilent.MassSpectrometry.Tests
         {
             using (ExampleHost host = new ExampleHost())
             {
-                string file = Path.Combine(host.Folder, "Protein1.d", "Analysis.xml");
-                XmlDocument analysis = new XmlDocument();
-                analysis.Load(file);
-                foreach (XmlNode result in analysis.SelectNodes("/Analysis/SequenceResult"))
-                    result.ParentNode.RemoveChild(result);
-                analysis.Save(file);
+                IDataItem protein = LoadProtein1(host, analysis =>
+                {
+                    foreach (XmlNode result in analysis.SelectNodes("/Analysis/SequenceResult"))
+                        result.ParentNode.RemoveChild(result);
+                    XmlElement masses = analysis.CreateElement("Worklist");
+                    masses.SetAttribute("Prefix", "Masses");
+                    masses.SetAttribute("Value", "148057.2");
+                    analysis.DocumentElement.InsertBefore(masses, analysis.SelectSingleNode("/Analysis/Chromatogram"));
+                });
                 ((MatchingSource)host.AppState.GetParameterSet(QualDAMethod.ParamKeySequenceMatching_Source)).Source = MatchSource.Worklist;
 
-                XmlDocument report = Run(host, host.AppState.LoadAnalysis(Path.Combine(host.Folder, "Protein1.d")), "IntactProteinWalkup");
+                // Worklist masses are written with a point whatever the machine's culture.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                XmlDocument report;
+                try { report = Run(host, protein, "IntactProteinWalkup"); }
+                finally { CultureInfo.CurrentCulture = culture; }
 
-                Assert.Equal(new[] { "mAb-1 light chain [UNMATCHED]", "mAb-1 heavy chain [UNMATCHED]" }, Texts(report, "/Report/TargetSequences/Sequence/Sequence"));
+                Assert.Equal(new[] { "148057.2 [UNMATCHED]", "mAb-1 light chain [UNMATCHED]", "mAb-1 heavy chain [UNMATCHED]" }, Texts(report, "/Report/TargetSequences/Sequence/Sequence"));
                 Assert.Equal(new[] { "Antibody glycoforms" }, Texts(report, "/Report/ModificationProfileTable/ProfileName"));
+            }
+        }
+
+        [Fact]
+        public void WalkupGraphicsOfASequenceGoToItsLastCompoundWhoseDetailsAreShown()
+        {
+            using (ExampleHost host = new ExampleHost())
+            {
+                // Cpd 1 (light chain) and Cpd 2 (heavy chain) identified, Cpd 3 (heavy chain, last) not.
+                IDataItem protein = LoadProtein1(host, analysis =>
+                {
+                    foreach (XmlElement compound in analysis.SelectNodes("/Analysis/Compound[@Number<3]"))
+                        compound.InnerXml += "<DbHits><Hit CompoundName=\"mAb-1\"/></DbHits>";
+                });
+
+                XmlDocument report = Run(host, protein, "IntactProteinWalkup", settings => settings.ExcludeUnIdentifiedCompoundsDetails = true);
+
+                Assert.Equal(2, report.SelectNodes("/Report/Compounds/CompoundDetails").Count);
+                Assert.Equal(2, report.SelectNodes("/Report/Compounds/CompoundDetails/SequenceCompoundTable").Count);
             }
         }
 

@@ -95,6 +95,21 @@ namespace Agilent.MassSpectrometry.Tests
         }
 
         [Fact]
+        public void FullSampleInformationOfTwoAnalysesKeepsEachItsOwnItemNumber()
+        {
+            using (ExampleHost host = new ExampleHost())
+            {
+                IAnalysis[] analyses = { (IAnalysis)host.Analyses[0].DataObj, (IAnalysis)host.LoadCopyOfSample1("Sample2").DataObj };
+                ReportCommand command = new ReportCommand { SelectedDestination = ReportDestination.HTMLExcel, SelectedContents = ReportContents.SampleInfo };
+                Into(host, "Both.XML")(command);
+                new ReportGenerator { CancelIndicator = new CancelIndicator() }.GenerateReport(host.AppState, command, analyses);
+
+                Assert.Equal(new[] { "1", "2" }, Values(host, "Both.XML", "SampleInformationTable", "ItemID"));
+                Assert.Equal(new[] { "1", "2" }, Values(host, "Both.XML", "MSActuals", "ItemID").Distinct());
+            }
+        }
+
+        [Fact]
         public void PrinterAndScreenWriteReportXmlInTheDestinationFolder()
         {
             using (ExampleHost host = new ExampleHost())

@@ -15,16 +15,16 @@ namespace Agilent.MassSpectrometry.Properties {
                 if (null == m_Value)
                 {
                     global::System.Threading.Monitor.Enter(m_SyncObject);
-                    if (null == m_Value)
+                    try
                     {
-                        try
+                        if (null == m_Value)
                         {
                             m_Value = new Settings();
                         }
-                        finally
-                        {
-                            global::System.Threading.Monitor.Exit(m_SyncObject);
-                        }
+                    }
+                    finally
+                    {
+                        global::System.Threading.Monitor.Exit(m_SyncObject);
                     }
                 }
                 return m_Value;

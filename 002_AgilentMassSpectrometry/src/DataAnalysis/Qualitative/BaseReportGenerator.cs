@@ -2079,6 +2079,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                 {
                                                     metaGraphics.Dispose();
                                                 }
+                                                metafile.Dispose();
                                             }
                                         }
                                         // Flushing before the path is returned makes sure the
@@ -2138,6 +2139,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                 {
                                                     metaGraphicsDiff.Dispose();
                                                 }
+                                                metafileDiff.Dispose();
                                             }
                                         }
                                         fstreamDiff.Flush();
@@ -2155,6 +2157,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             catch
             {
                 throw;
+            }
+            finally
+            {
+                plotControl.Dispose();
             }
         }
 
@@ -2237,7 +2243,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         IResult resultSearch = fxData.ResultList.ResultOfType(typeof(ISpectralLibrarySearchResult));
                                         if (resultSearch != null)
                                         {
-                                            double ceTemp = specChild.Description.MSDetails.CollisionEnergy - spectrumCe;
+                                            double ceTemp = Math.Abs(specChild.Description.MSDetails.CollisionEnergy - spectrumCe);
                                             if (null == spectrumDataItem)
                                             {
                                                 ceDiff = ceTemp;
@@ -2341,6 +2347,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                 g1.Dispose();
                                             }
 
+                                            using (metafile)
                                             using (System.Drawing.Graphics metaGraphics = System.Drawing.Graphics.FromImage(metafile))
                                             {
                                                 spectrumUIUpdateDisplay.Panes[2, 0].DrawTo(metaGraphics, 0, 0, spectrumUIUpdateDisplay.Panes[2, 0].Width,
@@ -2390,6 +2397,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                 g2.Dispose();
                                             }
 
+                                            using (metafileDiff)
                                             using (System.Drawing.Graphics metaGraphicsDiff = System.Drawing.Graphics.FromImage(metafileDiff))
                                             {
                                                 spectrumUIUpdateDisplay.Panes[1, 0].DrawTo(metaGraphicsDiff, 0, 0, spectrumUIUpdateDisplay.Panes[1, 0].Width,
@@ -2411,6 +2419,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             catch
             {
                 throw;
+            }
+            finally
+            {
+                plotControl.Dispose();
             }
         }
 
@@ -2514,6 +2526,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 // The item is removed from the temporary control once its image is written.
                 DeletePlotItemFromPlotControl(plotItem, plotControl);
+                plotControl.Dispose();
 
                 // Only the file name is stored in the XML; the images sit next to Report.xml in
                 // the intermediate folder.
@@ -2602,6 +2615,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     dataItem.DisplayPreferencesOverrides.Remove(ReportOverride);
                 }
+                plotControl.Dispose();
             }
         }
 
@@ -2651,6 +2665,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         RegistryKey rkHome = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Agilent\MassHunter\Workstation\Qual\");
                         string sHome = (string)rkHome.GetValue("AutomationHome");
+                        rkHome.Close();
                         String fileName = sHome + @"Bin\QualCommonUI.dll";
                         Assembly.LoadFile(fileName);
                         t = CoreUtilities.GetTypeInfo(assemblyQualifiedName);
@@ -2759,6 +2774,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     plotItem.DisplayPreferencesOverrides.Remove(ReportOverride);
                 }
+                plotControl.Dispose();
             }
         }
 
@@ -2900,6 +2916,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     plotItem.DisplayPreferencesOverrides.Remove(ReportOverride);
                 }
+                plotControl.Dispose();
             }
         }
 
@@ -3012,10 +3029,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             // A missing dictionary is replaced so lookups below need no null checks. A
-            // caller-supplied dictionary loses its spectrum id keys here.
+            // caller-supplied dictionary is copied, so it keeps its spectrum id keys.
             if (extraElementsToWrite == null)
             {
                 extraElementsToWrite = new Dictionary<string, string>();
+            }
+            else
+            {
+                extraElementsToWrite = new Dictionary<string, string>(extraElementsToWrite);
             }
 
             Dictionary<string, string> elementKeyVal = new Dictionary<string, string>();
@@ -3436,7 +3457,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             IResultAttributes resultAttrList, Dictionary<string, string> idList)
         {
             if (null == resultAttrList || null == resultAttrDef) return;
-            ComplexType complexType = ResultAttributesToComplexType(resultAttrDef, resultAttrList, null);
+            ComplexType complexType = ResultAttributesToComplexType(resultAttrDef, resultAttrList, idList);
             complexType.WriteToXml(XmlTextWriter);
         }
 
@@ -4084,6 +4105,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             DrawPlotGraphics(plotControl, g);
                         }
                         fileBitmapBitmap.Save(fstream, System.Drawing.Imaging.ImageFormat.Bmp);
+                        fileBitmapBitmap.Dispose();
                         break;
                     case ExportedImageType.EMF:
                         // create the metafile, a fundamental step
@@ -4106,6 +4128,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 emfGraphics.Dispose();
                             }
 
+                            using (metafilePic)
                             using (System.Drawing.Graphics metaGraphics = System.Drawing.Graphics.FromImage(metafilePic))
                             {
                                 DrawPlotGraphics(plotControl, metaGraphics);

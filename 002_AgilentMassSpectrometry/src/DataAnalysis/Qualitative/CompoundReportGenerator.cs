@@ -639,7 +639,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Walk-up layout: writes one CompoundDetails per matched compound of each non-peptide
         /// sequence. The overlaid and source spectra go only into the first one written, and the
-        /// graphics only into the last compound of each sequence.
+        /// graphics only into the last compound written of each sequence.
         /// </summary>
         private int WriteIntactProteinCompounds(IDataItem[] selectedAnalyses)
         {
@@ -659,14 +659,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         var matchedCompoundList = GetCompoundsForMatch(matchedSeq);
                         int compoundCnt = 0;
+                        // Compounds whose details are left out cannot hold the graphics.
+                        int lastWrittenCnt = matchedCompoundList.FindLastIndex(compound =>
+                            !m_compoundReportSettings.ExcludeUnIdentifiedCompoundsDetails || IsCompoundIdentified(compound)) + 1;
 
                         totalMatchedCompounds += matchedCompoundList.Count;
                         foreach (var matchedCompound in matchedCompoundList)
                         {
                             compoundCnt++;
                             // The graphics cover all compounds matched to the sequence, so they
-                            // are drawn once per sequence, on the last compound.
-                            bool writeCompoundGraphics = (compoundCnt == matchedCompoundList.Count);
+                            // are drawn once per sequence, on the last compound written.
+                            bool writeCompoundGraphics = (compoundCnt == lastWrittenCnt);
                             WriteCompound(matchedCompound, writeCompoundGraphics, matchedCompoundList, selectedAnalyses, ref sourceSpectraWritten,
                                 ref totalCpdChildren, ref dataItemsWritten);
                         }
@@ -896,9 +899,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             ISpectrum spec = bestHit.LibrarySpectrum;
                             double cE = (spec as IMassSpectrum).Description.MSDetails.CollisionEnergy;
                             double delta = double.MaxValue;
-                            // Chooses the MS2 child with the smallest signed collision energy
-                            // difference from the library hit. The difference is not made
-                            // absolute, so a lower energy always wins.
+                            // Chooses the MS2 child with the smallest collision energy difference
+                            // from the library hit, whether its energy is lower or higher.
                             foreach (var cpdChild in cpdChildren)
                             {
                                 if (cpdChild.ItemType == ItemType.MassSpectrum)
@@ -912,7 +914,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                             var resultM = fxData.ResultList.ResultOfType(typeof(ISpectralLibrarySearchResult));
                                             if (resultM != null)
                                             {
-                                                double dM = childSpec.Description.MSDetails.CollisionEnergy - cE;
+                                                double dM = Math.Abs(childSpec.Description.MSDetails.CollisionEnergy - cE);
                                                 if (diLibraryMatchSpec == null)
                                                 {
                                                     delta = dM;
@@ -1268,10 +1270,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             int heavyChainPeakId = GetMostAbundant(deconvSpectra, out heavyChainZoomRange, out heavyMostAbundantX,
                 new MinMaxRange(HeavyChainRegionMin, HeavyChainRegionMax), compoundMasses);
 
-            // The extra "most abundant for chains" image is written only when the overall top peak
-            // is not already shown as the light or heavy chain peak. This avoids the same zoom
-            // appearing twice.
-            if (peakID != lightChainPeakId
+            // The extra "most abundant for chains" image is written only when an overall top peak
+            // was found and is not already shown as the light or heavy chain peak. This avoids the
+            // same zoom appearing twice.
+            if (peakID >= 0
+                && peakID != lightChainPeakId
                 && peakID != heavyChainPeakId
                 && mostAbundantZoomRange != null)
             {
@@ -1966,9 +1969,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             double tempMass;
             foreach (var mass in masses)
             {
-                // This uses the current culture, while masses are written out with the invariant
-                // culture.
-                if (double.TryParse(mass, out tempMass))
+                // Masses are written with the invariant culture, so they are read with it too.
+                if (double.TryParse(mass, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out tempMass))
                 {
                     massList.Add(tempMass);
                 }

@@ -142,7 +142,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             // Report Rendering
 
-            if (plotsToReport.Length > 0)
+            if (plotsToReport != null && plotsToReport.Length > 0)
             {
                 // Rendering runs only after the intermediate file is closed. An empty list is
                 // reported to the user as a message instead of producing a blank report.

@@ -1953,6 +1953,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							plotControl.Panes[0, 0].DrawTo(g, 0, 0, plotControl.Panes[0, 0].Width, plotControl.Panes[0, 0].Height);
 						}
 						bit.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
+						bit.Dispose();
 					}
 					else
 					{
@@ -1975,6 +1976,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							g.Dispose();
 						}
 
+						using (m)
 						using (Graphics graph = Graphics.FromImage(m))
 						{
 							if (plotControl.InvokeRequired)
@@ -2008,6 +2010,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					plotSource.DeleteItem(dataItem);
 				}
 
+				plotControl.Dispose();
 			}
 			Trace.WriteLineIf(ts.TraceInfo, "CreateDataItemGraphic exit");
 			return graphicPath;
@@ -2158,6 +2161,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 								plotControl.Panes[0, 0].DrawTo(g, 0, 0, 800, 300);
 							}
 							bit.Save(fs, System.Drawing.Imaging.ImageFormat.Bmp);
+							bit.Dispose();
 						}
 						else
 						{
@@ -2169,6 +2173,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							{
 								m = new Metafile((Stream)fs, hdc, new Rectangle(0, 0, 800, 300), MetafileFrameUnit.Pixel);
 
+								using (m)
 								using (Graphics graph = Graphics.FromImage(m))
 								{
 									if (plotControl.InvokeRequired)
@@ -2208,6 +2213,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						}
 					}
 					plotSource = null;
+					plotControl.Dispose();
 					plotControl = null;
 				}
 			}

@@ -554,8 +554,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                     writer.WriteLine("MS Actuals");
 
                                     writer.Write("Acquisition Time");
-                                    // The acquisition time follows its label with no delimiter
-                                    // between them.
+                                    writer.Write(paramSet.Delimiter);
                                     writer.WriteLine(temp.MSActualsInfo.AcquisitionTime.ToString(NumberFormatInfo.CurrentInfo));
 
                                     DataSet resultsData = temp.MSActualsInfo.MSActuals;
@@ -789,7 +788,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       public int WriteFormulaMSMSDetailsTable(IPSetReportCommand paramSet, IDataItem[] selectednodes, int startingItemNumber)
       {
          CheckStatus();
-         StreamWriter writer = new StreamWriter(m_Stream);
+         // leaveOpen: closing this writer leaves m_Stream open for the sections that follow.
+         StreamWriter writer = new StreamWriter(m_Stream, new System.Text.UTF8Encoding(false, true), 1024, true);
 
          int itemNumber = startingItemNumber;
 
@@ -879,9 +879,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
          finally
             {
-            // This method closes and disposes its StreamWriter, which also closes m_Stream
-            // underneath it, so after this call the stream object cannot be written again even
-            // though m_Stream is not set to null and CheckStatus still passes.
+            // This method closes and disposes its StreamWriter; m_Stream stays open.
             if (writer != null)
                {
                   writer.Flush();

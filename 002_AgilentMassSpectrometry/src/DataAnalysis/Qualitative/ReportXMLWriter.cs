@@ -249,22 +249,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
             }
             // The name/value form is written in addition to the table form when full information
-            // is requested, and uses the item numbers already assigned above.
+            // is requested, and gives each analysis the item number assigned to it above.
             if (!generalInfoOnly)
             {
                 System.Diagnostics.Trace.WriteLineIf(ts.TraceInfo, "WriteSampleInfo - Name/Value Version");
                 // For new QA header style
                 if (paramSet.SelectedContents == ReportContents.QualityAnalysisHeader)
                 {
+                    int analysisNumber = startingItemNumber;
                     foreach (IDataItem node in selectednodes)
                     {
                         IAnalysis analysis = node.DataObj as IAnalysis;
                         if (analysis != null)
                         {
+                            analysisNumber++;
                             if (m_xmlTextWriter != null)
                             {
-                                string itemID = itemNumber.ToString(NumberFormatInfo.InvariantInfo);
-                                string analysisID = itemNumber.ToString(NumberFormatInfo.InvariantInfo);
+                                string itemID = analysisNumber.ToString(NumberFormatInfo.InvariantInfo);
+                                string analysisID = analysisNumber.ToString(NumberFormatInfo.InvariantInfo);
                                 string dataSourceID = node.DataSourceID.ToString(NumberFormatInfo.InvariantInfo);
                                 string analysisName = analysis.Name;
                                 try

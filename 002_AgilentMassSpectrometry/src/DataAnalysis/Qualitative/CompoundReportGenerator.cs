@@ -660,8 +660,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         var matchedCompoundList = GetCompoundsForMatch(matchedSeq);
                         int compoundCnt = 0;
                         // Compounds whose details are left out cannot hold the graphics.
-                        int lastWrittenCnt = matchedCompoundList.FindLastIndex(compound =>
-                            !m_compoundReportSettings.ExcludeUnIdentifiedCompoundsDetails || IsCompoundIdentified(compound)) + 1;
+                        int lastWrittenCnt = matchedCompoundList.FindLastIndex(compound => !AreCompoundDetailsExcluded(compound)) + 1;
 
                         totalMatchedCompounds += matchedCompoundList.Count;
                         foreach (var matchedCompound in matchedCompoundList)
@@ -707,7 +706,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         private void WriteCompound(IDataItem compoundItem, bool writeCompoundGraphics, List<IDataItem> matchedCompounds, IDataItem[] selectedAnalyses, ref bool sourceSpectraWritten, ref int totalCpdChildren, ref int totalDataItemsWritten)
         {
-            if (m_compoundReportSettings.ExcludeUnIdentifiedCompoundsDetails && !IsCompoundIdentified(compoundItem))
+            if (AreCompoundDetailsExcluded(compoundItem))
             {
                 return;
             }
@@ -820,7 +819,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             int totalCpdChildren = 0;
             for (int cnt = 0; cnt < compounds.Length; cnt++)
             {
-                if (m_compoundReportSettings.ExcludeUnIdentifiedCompoundsDetails && !IsCompoundIdentified(compounds[cnt]))
+                if (AreCompoundDetailsExcluded(compounds[cnt]))
                 {
                     continue;
                 }
@@ -985,6 +984,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             ICompound cpd = cpdDataItem.InnerDataObject as ICompound;
             return cpd.IsIdentified;
+        }
+
+        /// <summary>
+        /// True when the settings leave the details of unidentified compounds out and this one is.
+        /// </summary>
+        private bool AreCompoundDetailsExcluded(IDataItem cpdDataItem)
+        {
+            return m_compoundReportSettings.ExcludeUnIdentifiedCompoundsDetails && !IsCompoundIdentified(cpdDataItem);
         }
 
         protected void WriteSimilarityCurveInCompoundReport(IDataItem plotItem, ExportedImageType imageType, Dictionary<string, string> extraElementsToWrite)

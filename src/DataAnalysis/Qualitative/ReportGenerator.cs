@@ -72,18 +72,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			// generate the report for each selected anaylsis
 			if (reportCommandParams.UseDefaultFilename && selectedAnalyses.Length > 1)
 			{
-				// The single-element array is reused across iterations; GenerateReport2 must not
+				// The single-element array is reused across iterations; GenerateStyledReport must not
 				// keep a reference to it after returning.
 				IAnalysis[] singleAnalysis = new IAnalysis[1];
 				foreach (IAnalysis analysis in selectedAnalyses)
 				{
 					singleAnalysis[0] = analysis;
-					GenerateReport2(appState, reportCommandParams, reportStyleType, singleAnalysis);
+					GenerateStyledReport(appState, reportCommandParams, reportStyleType, singleAnalysis);
 				}
 			}
 			else
 			{
-				GenerateReport2(appState, reportCommandParams, reportStyleType, selectedAnalyses);
+				GenerateStyledReport(appState, reportCommandParams, reportStyleType, selectedAnalyses);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				reportCommandParams.UseDefaultFilename = false;
 			}
 
-			GenerateReport2(appState, reportCommandParams, reportStyleType, selectedDataItems);
+			GenerateStyledReport(appState, reportCommandParams, reportStyleType, selectedDataItems);
 		}
 
 		#endregion
@@ -113,7 +113,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			EventHelper.FireEventSynchronously( ProgressEvent, new object[] { this, args });
 		}
 
-		private void GenerateReport2(IAppState appState, IPSetReportCommand reportCommandParams, ReportStyleType reportStyleType, IAnalysis[] selectedAnalyses)
+		private void GenerateStyledReport(IAppState appState, IPSetReportCommand reportCommandParams, ReportStyleType reportStyleType, IAnalysis[] selectedAnalyses)
 		{
 			Trace.WriteLineIf(ts.TraceInfo, "GenerateReport entered");
 			NotifyAlgorithmProgress(ProgressStage.Begin, Agilent.MassSpectrometry.Properties.Resources.Progress_Starting, 0);
@@ -295,7 +295,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			}
 		}
 
-		private void GenerateReport2(IAppState appState, IPSetReportCommand reportCommandParams, ReportStyleType reportStyleType, IDataItem[] selectedDataItems)
+		private void GenerateStyledReport(IAppState appState, IPSetReportCommand reportCommandParams, ReportStyleType reportStyleType, IDataItem[] selectedDataItems)
 		{
 			Trace.WriteLineIf(ts.TraceInfo, "GenerateReport entered");
 			NotifyAlgorithmProgress(ProgressStage.Begin, Agilent.MassSpectrometry.Properties.Resources.Progress_Starting, 0);
@@ -468,7 +468,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			IDataItem[] selectedNodes = null;
 
 			// Recomputed from the possibly modified parameter set; the style must match what
-			// GenerateReport2 used for the path and writer choice.
+			// GenerateStyledReport used for the path and writer choice.
 			ReportStyleType reportStyleType = GetReportStyle(appState, reportCommandParams);
 
 			// Now write out the entire file for each parameter selection

@@ -1667,7 +1667,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					Metafile m = null;
 					try
 					{
-						m = new Metafile((Stream)fs, hdc, new Rectangle(0, 0, plot.Panes[0, 0].Width, plot.Panes[0, 0].Height), MetafileFrameUnit.Pixel);
+						m = new Metafile(fs, hdc, new Rectangle(0, 0, plot.Panes[0, 0].Width, plot.Panes[0, 0].Height), MetafileFrameUnit.Pixel);
 					}
 					finally
 					{
@@ -1790,8 +1790,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				plotControl.ListModeSupported = false;
 				plotControl.Location = new System.Drawing.Point(0, 0);
 				plotControl.Name = "plotControl";
-				plotControl.NumColumnsPerPage = ((short)(1));
-				plotControl.NumRowsPerPage = ((short)(1));
+				plotControl.NumColumnsPerPage = 1;
+				plotControl.NumRowsPerPage = 1;
 				plotControl.PaneMode = Agilent.MassSpectrometry.DataAnalysis.PaneMode.List;
 				plotControl.Panes.ColumnCount = 0;
 				plotControl.Panes.RowCount = 0;
@@ -1966,7 +1966,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						{
 							// One extra pixel each way leaves room for the right and bottom
 							// borders.
-							m = new Metafile((Stream)fs, hdc, new Rectangle(0, 0, plotControl.Panes[0, 0].Width + 1, plotControl.Panes[0, 0].Height + 1), MetafileFrameUnit.Pixel);
+							m = new Metafile(fs, hdc, new Rectangle(0, 0, plotControl.Panes[0, 0].Width + 1, plotControl.Panes[0, 0].Height + 1), MetafileFrameUnit.Pixel);
 						}
 						finally
 						{
@@ -2049,8 +2049,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					plotControl.ListModeSupported = false;
 					plotControl.Location = new System.Drawing.Point(0, 0);
 					plotControl.Name = "plotControl";
-					plotControl.NumColumnsPerPage = ((short)(1));
-					plotControl.NumRowsPerPage = ((short)(1));
+					plotControl.NumColumnsPerPage = 1;
+					plotControl.NumRowsPerPage = 1;
 					plotControl.PaneMode = Agilent.MassSpectrometry.DataAnalysis.PaneMode.List;
 					plotControl.Panes.ColumnCount = 0;
 					plotControl.Panes.RowCount = 0;
@@ -2171,7 +2171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							Metafile m = null;
 							try
 							{
-								m = new Metafile((Stream)fs, hdc, new Rectangle(0, 0, 800, 300), MetafileFrameUnit.Pixel);
+								m = new Metafile(fs, hdc, new Rectangle(0, 0, 800, 300), MetafileFrameUnit.Pixel);
 
 								using (m)
 								using (Graphics graph = Graphics.FromImage(m))

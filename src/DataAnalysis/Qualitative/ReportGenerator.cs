@@ -317,8 +317,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 
 				// Create report format XML
-				IDataItem rootSnap = m_AppState.GetDataItem(selectedDataItems[0].DataSourceID);
-				IAnalysis analysis = rootSnap.DataObj as IAnalysis;
+				IDataItem dataSourceItem = m_AppState.GetDataItem(selectedDataItems[0].DataSourceID);
+				IAnalysis analysis = dataSourceItem.DataObj as IAnalysis;
 				if (analysis != null)
 				{
 					List<IAnalysis> mainAnalysis = new List<IAnalysis>();
@@ -1218,7 +1218,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					xmlTextWriter.WriteElementString("TableName", tableName);
 					xpath = null;
 					format = null;
-					int youIndex = 0;
+					int columnIndex = 0;
 					xmlTextWriter.WriteElementString("Count", columnOrder.Length.ToString(NumberFormatInfo.InvariantInfo));
 					for (int i = 0; i < columnOrder.Length; i++)
 					{
@@ -1231,8 +1231,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							// names, e.g. "Peak Area" becomes "Peak_Area".
 							xpath = xpath.Replace(' ', '_');
 							xmlTextWriter.WriteStartElement("Column");
-							youIndex++;
-							xmlTextWriter.WriteAttributeString("Index", youIndex.ToString(NumberFormatInfo.InvariantInfo));
+							columnIndex++;
+							xmlTextWriter.WriteAttributeString("Index", columnIndex.ToString(NumberFormatInfo.InvariantInfo));
 							xmlTextWriter.WriteElementString("XPath", xpath);
 							if (format != null)
 							{
@@ -1628,8 +1628,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			{
 				int iReturn = 0;
 
-				ItemOrder scuItemOrder = dataItem1.Order(dataItem2);
-				switch (scuItemOrder)
+				ItemOrder itemOrder = dataItem1.Order(dataItem2);
+				switch (itemOrder)
 				{
 					case ItemOrder.After:
 						iReturn = 1;
@@ -1655,7 +1655,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		public delegate void drawToDelegate(System.Drawing.Graphics g, int left, int top, int width, int height);
 		public delegate void changeZoomRangeDelegate(bool xRange, IDataItem dataItem);
 
-		private void peh(object sender, PaintEventArgs e)
+		private void OnPlotPaint(object sender, PaintEventArgs e)
 		{
 			UIUpdateDisplayPlotControlBase plot = sender as UIUpdateDisplayPlotControlBase;
 

@@ -619,8 +619,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 IMassSpectrum deconvSpec = diDeconvSpectra[0].InnerDataObject as IMassSpectrum;
                 if (deconvSpec != null && deconvSpec.Description.CpdMiningAlgorithm == CpdMiningAlgorithm.MFEProtein)
                 {
-                    IDataItem deconvolutedSpectrum = diDeconvSpectra[0];
-                    IMassSpectrum massSpectrum = deconvolutedSpectrum.InnerDataObject as IMassSpectrum;
+                    IMassSpectrum massSpectrum = diDeconvSpectra[0].InnerDataObject as IMassSpectrum;
                     var largestPeakIndexes = massSpectrum.PeakList.MostSignificantPeaks(ResultAttribute.Height, SignificantPeaks.MostPositive, 1);
                     if (largestPeakIndexes.Count > 0)
                     {
@@ -1790,12 +1789,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         foreach (double mass in sourceSettings.Masses)
                         {
-                            double mass2 = mass;
                             ComplexType subComplexType = new ComplexType();
                             subComplexType.NodeName = "Sequence";
                             subComplexType.Elements.Add("Sequence",
                                                         String.Format(CultureInfo.InvariantCulture, "{0} [{1}]",
-                                                                      mass2.ToString(CultureInfo.InvariantCulture),
+                                                                      mass.ToString(CultureInfo.InvariantCulture),
                                                                       Resources.UnmatchedSequence));
                             complexType.Children.Add(subComplexType);
                         }
@@ -1819,12 +1817,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         // this means the worklist used masses, not sequences
                                         foreach (var mass in masses)
                                         {
-                                            double mass2 = mass;
                                             ComplexType subComplexType = new ComplexType();
                                             subComplexType.NodeName = "Sequence";
                                             subComplexType.Elements.Add("Sequence",
                                                                         String.Format(CultureInfo.InvariantCulture, "{0} [{1}]",
-                                                                                      mass2.ToString(CultureInfo.InvariantCulture),
+                                                                                      mass.ToString(CultureInfo.InvariantCulture),
                                                                                       Resources.UnmatchedSequence));
                                             complexType.Children.Add(subComplexType);
                                         }

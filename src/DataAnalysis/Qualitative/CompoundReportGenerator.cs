@@ -740,7 +740,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 || cpd.CpdMiningAlgorithm == CpdMiningAlgorithm.Spectral
                 || cpd.CpdMiningAlgorithm == CpdMiningAlgorithm.Spectral_MBF)
             {
-                IDataItem meta_pdMSLibrarySpectrum = null;
+                IDataItem diLibraryMatchSpec = null;
                 foreach (var cpdChild in cpdChildren)
                 {
                     if (cpdChild.ItemType == ItemType.MassSpectrum)
@@ -750,7 +750,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             if (childSpec.Description.SpecType == SpecType.MFEMetSted_Library)
                             {
-                                meta_pdMSLibrarySpectrum = cpdChild;
+                                diLibraryMatchSpec = cpdChild;
                             }
                             else
                             {
@@ -760,16 +760,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                     var result = fxData.ResultList.ResultOfType(typeof(ISpectralLibrarySearchResult));
                                     if (result != null)
                                     {
-                                        meta_pdMSLibrarySpectrum = cpdChild;
+                                        diLibraryMatchSpec = cpdChild;
                                     }
                                 }
                             }
                         }
                     }
                 }
-                if (meta_pdMSLibrarySpectrum != null)
+                if (diLibraryMatchSpec != null)
                 {
-                    ExportLibrarySpectrum(meta_pdMSLibrarySpectrum, m_compoundReportSettings.ShowLibrarySpectrum, m_compoundReportSettings.ShowDifferenceSpectrum);
+                    ExportLibrarySpectrum(diLibraryMatchSpec, m_compoundReportSettings.ShowLibrarySpectrum, m_compoundReportSettings.ShowDifferenceSpectrum);
                 }
             }
 
@@ -1133,17 +1133,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             else
             {
                 IDataItem[] diCompounds = QueryDataItemsToReport(selectedAnalyses, ItemGroup.CompoundGroup, ItemType.Compound);
-                var sourceCompoundList = new List<String>();
+                var sourceSpecIds = new List<String>();
                 foreach (var compoundItem in diCompounds)
                 {
                     var sourceSpecId = AppState.GetAttributeValue(compoundItem.ItemID, DataItemXMLAttrs.SourceSpectraIdString);
-                    if (!sourceCompoundList.Contains(sourceSpecId))
+                    if (!sourceSpecIds.Contains(sourceSpecId))
                     {
-                        sourceCompoundList.Add(sourceSpecId);
+                        sourceSpecIds.Add(sourceSpecId);
                     }
                 }
 
-                foreach (var sourceId in sourceCompoundList)
+                foreach (var sourceId in sourceSpecIds)
                 {
                     IDataItemQueryGenerator query = new DataItemQueryBuilder();
                     query.AddCondition(DataItemXMLAttrs.Id, CompareOptions.Equal, sourceId);
@@ -1348,8 +1348,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             customCols.Add("ItemID", cpdReportID.ToString(NumberFormatInfo.InvariantInfo));
             ComplexType complexType = new ComplexType(customCols);
             complexType.NodeName = "PredictedIsotopeTable";
-            ComplexType os = ResultAttributesToComplexType(formula.ListAttributeDefinitions, (IResultAttributes)formula, customCols);
-            complexType.Children.Add(os);
+            ComplexType formulaComplexType = ResultAttributesToComplexType(formula.ListAttributeDefinitions, (IResultAttributes)formula, customCols);
+            complexType.Children.Add(formulaComplexType);
             complexType.ReplaceNodeName("Formula", "Isotope");
             complexType.ReplaceElementName("FormulaID", "ID");
             complexType.WriteToXml(XmlTextWriter);
@@ -1951,14 +1951,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                "ModificationProfiles",
                                                "Protein"};
             IDataAccess DA = analysis.DataAccess;
-            List<string> returnString = new List<string>();
+            List<string> matchInfoStrings = new List<string>();
             foreach (string prefix in prefixes)
             {
-                GetMatchInfoForPrefix(DA, prefix, returnString);
+                GetMatchInfoForPrefix(DA, prefix, matchInfoStrings);
 
             }
 
-            return returnString;
+            return matchInfoStrings;
         }
 
         /// <summary>
@@ -2013,10 +2013,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     continue;
                 }
 
-                IResultAttributes residue = compound as IResultAttributes;
-                if (residue == null
-                    || !residue.HasValue(ResultAttribute.ProteinDeconvMatch)
-                    || (int)residue.Value(ResultAttribute.ProteinDeconvMatch) == 0)
+                IResultAttributes compoundAttributes = compound as IResultAttributes;
+                if (compoundAttributes == null
+                    || !compoundAttributes.HasValue(ResultAttribute.ProteinDeconvMatch)
+                    || (int)compoundAttributes.Value(ResultAttribute.ProteinDeconvMatch) == 0)
                 {
                     continue;
                 }

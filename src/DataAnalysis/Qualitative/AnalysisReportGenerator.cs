@@ -262,9 +262,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 // The formula results get the same CompoundID foreign key, pushed down to all of
                 // their child nodes too.
-                ComplexType compound = GetFormulaCalculatorResults(childItems);
-                compound.AddForeignKey("CompoundID", compoundID.ToString(NumberFormatInfo.InvariantInfo));
-                compound.WriteToXml(XmlTextWriter);
+                ComplexType formulaResults = GetFormulaCalculatorResults(childItems);
+                formulaResults.AddForeignKey("CompoundID", compoundID.ToString(NumberFormatInfo.InvariantInfo));
+                formulaResults.WriteToXml(XmlTextWriter);
 
                 XmlTextWriter.WriteEndElement(); // Compound;
             }

@@ -225,7 +225,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 visibleItems = new List<IDataItem>();
                 for (int i = 0; i < this.VisiblePlotItemIds.Length; i++) 
                 {
-                    visibleItems.Add(this.AppState.GetDataItem(Convert.ToInt32(this.VisiblePlotItemIds[i])));
+                    visibleItems.Add(this.AppState.GetDataItem(this.VisiblePlotItemIds[i]));
                 }
                 return visibleItems.ToArray();
             }

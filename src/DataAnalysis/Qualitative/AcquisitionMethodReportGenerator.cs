@@ -140,7 +140,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
 
                 printerSettings.DefaultPageSettings.Landscape = 
-                    (CommonReportSettings.Orientation == ReportOrientationType.Landscape ? true : false);
+                    (CommonReportSettings.Orientation == ReportOrientationType.Landscape);
 
                 reportOptions.Add(
                     optionsProvider.CreatePrintOptions(

@@ -405,10 +405,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         IRangeParameter rangeParam = param as IRangeParameter;
                         // An empty or missing range writes no line at all because paramValue stays
                         // null.
-                        if (rangeParam.Value != null && ((IRange)rangeParam.Value) != null && !((IRange)rangeParam.Value).IsEmpty())
+                        if (rangeParam.Value != null && rangeParam.Value != null && !rangeParam.Value.IsEmpty())
                         {
                             significantDigits = 2;
-                            paramValue = ((IRange)rangeParam.Value).ValueString(true, out significantDigits);
+                            paramValue = rangeParam.Value.ValueString(true, out significantDigits);
                         }
                      }
                   else if (param.GetType() == typeof(RangeCollectionParameter))

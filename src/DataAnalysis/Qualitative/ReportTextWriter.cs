@@ -405,7 +405,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         IRangeParameter rangeParam = param as IRangeParameter;
                         // An empty or missing range writes no line at all because paramValue stays
                         // null.
-                        if (rangeParam.Value != null && rangeParam.Value != null && !rangeParam.Value.IsEmpty())
+                        if (rangeParam.Value != null && !rangeParam.Value.IsEmpty())
                         {
                             significantDigits = 2;
                             paramValue = rangeParam.Value.ValueString(true, out significantDigits);

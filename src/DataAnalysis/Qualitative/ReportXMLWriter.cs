@@ -476,7 +476,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 itemNumber++;
                                 string subCatName = null;
                                 // Try to cast to Parameter
-                                IParameter param = methodPSet as IParameter;
+                                IParameter param = methodPSet;
                                 // if it casts, determine the DisplayName
                                 if (param != null)
 
@@ -910,8 +910,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 ICompound compound = node.DataObj as ICompound;
                 if (compound != null)
                 {
-                    IResultAttributeDefinitions ia = compound as IResultAttributeDefinitions;
-                    IResultAttributes sa = compound as IResultAttributes;
+                    IResultAttributeDefinitions ia = compound;
+                    IResultAttributes sa = compound;
                     if (ia != null && sa != null)
                     {
                         if (firehead)
@@ -1539,7 +1539,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             m_xmlTextWriter.WriteStartElement("MassCalculator");
             // The last parameter set in the stack is the one reported, so the stack must hold at
             // least one entry.
-            PSetMassCalculator pset = massCalc[massCalc.Count - 1] as PSetMassCalculator;
+            PSetMassCalculator pset = massCalc[massCalc.Count - 1];
             m_xmlTextWriter.WriteElementString("BaseFormula", pset.BaseFormula);
             if (pset.CompareMasses)
             {

@@ -541,7 +541,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         private void WriteParameters(IParameterSet iParameterSet, string namePrefix)
         {
-            int count, travLength = 0;
+            int count, significantDigits = 0;
 
             System.Diagnostics.Trace.WriteLineIf(ts.TraceInfo, "WriteParameters entered");
             CheckStatus();
@@ -679,8 +679,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                 {
 
-                                    // travLength receives the precision digits of each range in turn.
-                                    paramValue = rng.ValueString(true, out travLength);
+                                    // significantDigits receives the precision digits of each range in turn.
+                                    paramValue = rng.ValueString(true, out significantDigits);
 
                                 }
                             }
@@ -700,7 +700,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                             {
 
-                                paramValue = r.ValueString(true, out travLength);
+                                paramValue = r.ValueString(true, out significantDigits);
                                 m_xmlTextWriter.WriteStartElement("Parameter");
                                 m_xmlTextWriter.WriteElementString("Name", paramName);
                                 m_xmlTextWriter.WriteElementString("Value", paramValue);

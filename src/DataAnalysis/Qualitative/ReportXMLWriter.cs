@@ -903,20 +903,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 return startingItemNumber;
             }
 
-            bool firehead = true;
+            bool firstCompound = true;
             int itemID = startingItemNumber;
             foreach (IDataItem node in selectednodes)
             {
                 ICompound compound = node.DataObj as ICompound;
                 if (compound != null)
                 {
-                    IResultAttributeDefinitions ia = compound;
-                    IResultAttributes sa = compound;
-                    if (ia != null && sa != null)
+                    IResultAttributeDefinitions attributeDefinitions = compound;
+                    IResultAttributes attributes = compound;
+                    if (attributeDefinitions != null && attributes != null)
                     {
-                        if (firehead)
+                        if (firstCompound)
                         {
-                            firehead = false;
+                            firstCompound = false;
                             itemID++;
                         }
                         m_xmlTextWriter.WriteStartElement("Compound");

@@ -1301,11 +1301,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                             }
                                             else
                                             {
-                                                for (int loop2 = 0; loop2 < highlightedItems.Count; loop2++)
+                                                for (int highlightIndex = 0; highlightIndex < highlightedItems.Count; highlightIndex++)
                                                 {
                                                     // Matches on the peak's ID rather than its index,
                                                     // since highlighted items are stored as IDs.
-                                                    if (highlightedItems[loop2] == peakList[count].ID)
+                                                    if (highlightedItems[highlightIndex] == peakList[count].ID)
                                                     {
                                                         writeResult = true;
                                                         break;

@@ -510,7 +510,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             StreamWriter writer = new StreamWriter(m_Stream);
 
-            int tempNumber = startingItemNumber + 1;
+            int itemNumber = startingItemNumber + 1;
             writer.WriteLine("Acquisiton Method");
             writer.WriteLine("Information not available");
             writer.WriteLine();
@@ -520,7 +520,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             Trace.WriteLineIf(ts.TraceInfo, "WriteAcqMethod exit");
             #endregion
 
-            return tempNumber;
+            return itemNumber;
          }
 
       /// <summary>
@@ -544,10 +544,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                {
                   foreach (IDataItem item in selectednodes)
                      {
-                        IMassSpectrum temp = item.InnerDataObject as IMassSpectrum;
-                        if (temp != null)
+                        IMassSpectrum massSpectrum = item.InnerDataObject as IMassSpectrum;
+                        if (massSpectrum != null)
                            {
-                              if (temp.MSActualsInfo != null)
+                              if (massSpectrum.MSActualsInfo != null)
                                  {
                                     itemNumber++;
 
@@ -555,9 +555,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                     writer.Write("Acquisition Time");
                                     writer.Write(paramSet.Delimiter);
-                                    writer.WriteLine(temp.MSActualsInfo.AcquisitionTime.ToString(NumberFormatInfo.CurrentInfo));
+                                    writer.WriteLine(massSpectrum.MSActualsInfo.AcquisitionTime.ToString(NumberFormatInfo.CurrentInfo));
 
-                                    DataSet resultsData = temp.MSActualsInfo.MSActuals;
+                                    DataSet resultsData = massSpectrum.MSActualsInfo.MSActuals;
                                     DataTable resultsDataTable = resultsData.Tables[0];
                                     // Columns are read by position: column 0 is written as the
                                     // name, 2 as the value, 3 as the units and 4 as the category,
@@ -796,10 +796,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
          try
             {
                writer.WriteLine(paramSet.TableTitle);
-               foreach (IDataItem id in selectednodes)
+               foreach (IDataItem item in selectednodes)
                {
-                  IFXData fxData = id.DataObj as IFXData;
-                  ICompound compound = id.DataObj as ICompound;
+                  IFXData fxData = item.DataObj as IFXData;
+                  ICompound compound = item.DataObj as ICompound;
                   IResultList resultListContainer = null;
                   if (fxData != null)
                   {

@@ -475,9 +475,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 // written.
                                 itemNumber++;
                                 string subCatName = null;
-                                // Try to cast to Parameter
                                 IParameter param = methodPSet;
-                                // if it casts, determine the DisplayName
+                                // determine the DisplayName
                                 if (param != null)
 
                                 {

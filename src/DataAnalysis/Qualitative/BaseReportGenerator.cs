@@ -1976,9 +1976,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             QualPlotControl plotControl = new QualPlotControl();
             plotControl.Size = new System.Drawing.Size(796, 825);
             plotControl.BackColor = System.Drawing.Color.White;
-            IUIUpdateDisplay uiUpdateDisplay = (IUIUpdateDisplay)plotControl;
+            IUIUpdateDisplay uiUpdateDisplay = plotControl;
 
-            IQualPlotControlBase qualPlotControlBasePlotControl = (IQualPlotControlBase)plotControl;
+            IQualPlotControlBase qualPlotControlBasePlotControl = plotControl;
             SpectrumUIUpdateDisplay spectrumUIUpdateDisplay = plotControl.Controls[0] as SpectrumUIUpdateDisplay;
             IPSetLineDefinitions pSetLineDefinitions = m_appState.GetParameterSet(CommonAppSettingsMethod.ParamKeyLineDefinitions) as
                 IPSetLineDefinitions;
@@ -3728,7 +3728,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             attrs.Add(ResultAttribute.Mz);
             attrs.Add(ResultAttribute.X);
             attrs.Add(ResultAttribute.CollisionEnergy);
-            GetResultAttributesInXML(dbSearchHitList, (Dictionary<string, string>)elementKeyValue, null, attrs);
+            GetResultAttributesInXML(dbSearchHitList, elementKeyValue, null, attrs);
 
             // Get the score, best hit and search results in an xml
             attrs = new List<ResultAttribute>();
@@ -3755,7 +3755,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ICpdDbSearchHit bestHit = dbSearchHitList.BestHit;
             if (null != bestHit)
             {
-                GetResultAttributesInXML(bestHit, (Dictionary<string, string>)elementKeyValue, null, attrs);
+                GetResultAttributesInXML(bestHit, elementKeyValue, null, attrs);
             }
 
             return elementKeyValue;
@@ -4067,7 +4067,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ComplexType cplxType = new ComplexType();
             cplxType.NodeName = formulaResults.GetType().Name;
 
-            foreach (IFormulaList result in formulaResults as IFormulaCalculatorResults)
+            foreach (IFormulaList result in formulaResults)
             {
                 ComplexType formulaList = ResultAttributesToComplexType(result.ListAttributeDefinitions, (IResultAttributes)result, null);
                 LimitHits(ref formulaList);
@@ -4427,9 +4427,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // Layout properties are set between BeginInit and EndInit so they are applied
                 // together.
                 plotControl.BeginInit();
-                plotControl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                plotControl.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                     | System.Windows.Forms.AnchorStyles.Left)
-                    | System.Windows.Forms.AnchorStyles.Right));
+                    | System.Windows.Forms.AnchorStyles.Right;
                 plotControl.ListModeSupported = false;
                 plotControl.Location = new System.Drawing.Point(0, 0);
                 plotControl.Name = "plotControl";

@@ -1804,8 +1804,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
             }
 
-            dataItemsToReport = itemsToReportList.ToArray();
-            return dataItemsToReport;
+            return itemsToReportList.ToArray();
         }
 
         /// <summary>
@@ -3842,9 +3841,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 IFXData fxData = dataItem.DataObj as IFXData;
                 if (fxData != null)
                 {
-                    ICpdDbSearchResults resultSearch =
+                    ICpdDbSearchResults searchResults =
                         fxData.ResultList.ResultOfType(typeof(ICpdDbSearchResults)) as ICpdDbSearchResults;
-                    ICpdDbSearchResults searchResults = resultSearch;
                     if (searchResults != null && searchResults.Count > 0)
                     {
                         XmlTextWriter.WriteStartElement(searchResults.GetType().Name);

@@ -1425,13 +1425,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 
             // Add the noise regions
-            foreach (IMinMaxRange oExp in chromatogram.NoiseResult.NoiseRegions)
+            foreach (IMinMaxRange noiseRegion in chromatogram.NoiseResult.NoiseRegions)
             {
                 XmlTextWriter.WriteStartElement("NoiseRegion");
 
                 XmlTextWriter.WriteElementString("ItemID", chromReportId.ToString(NumberFormatInfo.InvariantInfo));
-                XmlTextWriter.WriteElementString("Start", oExp.Min.ToString(NumberFormatInfo.InvariantInfo));
-                XmlTextWriter.WriteElementString("End", oExp.Max.ToString(NumberFormatInfo.InvariantInfo));
+                XmlTextWriter.WriteElementString("Start", noiseRegion.Min.ToString(NumberFormatInfo.InvariantInfo));
+                XmlTextWriter.WriteElementString("End", noiseRegion.Max.ToString(NumberFormatInfo.InvariantInfo));
 
                 if (null != extraElementsToWrite)
                 {
@@ -3615,9 +3615,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                         default:
                         {
-                            ComplexType result2 = ResultAttributesToComplexType(nextLevel, (IResultAttributes)nextLevel,
+                            ComplexType nextLevelElement = ResultAttributesToComplexType(nextLevel, (IResultAttributes)nextLevel,
                                                                                           complexType.ForeignKeys);
-                            complexType.Children.Add(result2);
+                            complexType.Children.Add(nextLevelElement);
                         }
                             break;
                     }
@@ -4096,14 +4096,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // Bitmap was an option
                     case ExportedImageType.BMP:
                         // create our own 24-bit color image for writing to
-                        System.Drawing.Bitmap fileBitmapBitmap = new System.Drawing.Bitmap(plotControl.Panes[0, 0].Width, plotControl.Panes[0, 0].Height,
+                        System.Drawing.Bitmap fileBitmap = new System.Drawing.Bitmap(plotControl.Panes[0, 0].Width, plotControl.Panes[0, 0].Height,
                             System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(fileBitmapBitmap))
+                        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(fileBitmap))
                         {
                             DrawPlotGraphics(plotControl, g);
                         }
-                        fileBitmapBitmap.Save(fstream, System.Drawing.Imaging.ImageFormat.Bmp);
-                        fileBitmapBitmap.Dispose();
+                        fileBitmap.Save(fstream, System.Drawing.Imaging.ImageFormat.Bmp);
+                        fileBitmap.Dispose();
                         break;
                     case ExportedImageType.EMF:
                         // create the metafile, a fundamental step
@@ -4315,7 +4315,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 uiUpdateDisplay.AddItem(plotItem, true);
 
             // An axis without a non-empty zoom range is autoscaled.
-            bool autoscaleMode1 = true;
+            bool autoscaleX = true;
             if (plotPref.XZoomRange != null && !plotPref.XZoomRange.IsEmpty())
             {
                 if (plotControl.InvokeRequired)
@@ -4325,9 +4325,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
                 else
                     plotControl.ChangeZoomRange(true, plotItem);
-                autoscaleMode1 = false;
+                autoscaleX = false;
             }
-            bool autoscaleMode2 = true;
+            bool autoscaleY = true;
             if (plotPref.YZoomRange != null && !plotPref.YZoomRange.IsEmpty())
             {
                 if (plotControl.InvokeRequired)
@@ -4337,11 +4337,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
                 else
                     plotControl.ChangeZoomRange(false, plotItem);
-                autoscaleMode2 = false;
+                autoscaleY = false;
             }
-            if (autoscaleMode1)
+            if (autoscaleX)
                 plotControl.Autoscale(PlotAutoscaleMode.AutoscaleX);
-            if (autoscaleMode2)
+            if (autoscaleY)
             plotControl.Autoscale(PlotAutoscaleMode.AutoscaleY);
             // Panes are unselected so no selection border appears in the exported image.
             if (plotControl.InvokeRequired)

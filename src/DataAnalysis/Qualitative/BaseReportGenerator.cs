@@ -1456,15 +1456,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         protected string GetTemplateFolder()
         {
             IPSetReportTemplateSelection p = m_appState.GetParameterSetNoValidate(QualDAMethod.ParamKeyReportStyleselection) as IPSetReportTemplateSelection;
-            string spectrumFolderPath = p.ReportTemplateFolderPath;
+            string templateFolderPath = p.ReportTemplateFolderPath;
 
             // Callers join template names onto this path, so it always ends with a separator.
-            if (!spectrumFolderPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+            if (!templateFolderPath.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                spectrumFolderPath = spectrumFolderPath + Path.DirectorySeparatorChar;
+                templateFolderPath = templateFolderPath + Path.DirectorySeparatorChar;
             }
 
-            return spectrumFolderPath;
+            return templateFolderPath;
         }
 
         /// <summary>
@@ -2009,8 +2009,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 if (plotControl.InvokeRequired)
                 {
-                    addItemDelegate invalid = uiUpdateDisplay.AddItem;
-                    invalid(plotItem, true);
+                    addItemDelegate addItem = uiUpdateDisplay.AddItem;
+                    addItem(plotItem, true);
                 }
 
                 else
@@ -3090,7 +3090,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             foreach (int id in ids)
             {
                 elementKeyVal.Clear();
-                string peakCount = string.Empty;
+                string peakNumber = string.Empty;
 
                 // Start - GetNthDataTableRow so that number is local and to zero
                 if (plotItem.ItemType == ItemType.ExtractedChromatogram)
@@ -3098,27 +3098,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     DataSet ds = peakList.DataSet;
                     // PeakNumber comes from the nth row of the data table, in the order peaks are
                     // written, not from the peak id.
-                    peakCount = ds.Tables[0].Rows[nextIndex]["PeakNumber"].ToString();
-                    elementKeyVal.Add("PeakNumber", peakCount);
+                    peakNumber = ds.Tables[0].Rows[nextIndex]["PeakNumber"].ToString();
+                    elementKeyVal.Add("PeakNumber", peakNumber);
                     nextIndex += 1;
                 }
                 // End - GetNthDataTableRow
 
                 // Add individual peaks
                 IPeak peak = peakList.PeakWithID(id);
-                ComplexType chromPeaks = ResultAttributesToComplexType(peak.ResultAttributeDefinitions, (IResultAttributes)peak, spectrumItems);
+                ComplexType peakElement = ResultAttributesToComplexType(peak.ResultAttributeDefinitions, (IResultAttributes)peak, spectrumItems);
                 if (plotItem.ItemType == ItemType.ExtractedChromatogram)
                 {
-                    chromPeaks.NodeName = "ChromPeak";
+                    peakElement.NodeName = "ChromPeak";
                 }
                 else
                 {
-                    chromPeaks.NodeName = "SpecPeak";
+                    peakElement.NodeName = "SpecPeak";
                 }
 
                 // Peak ids are 0-based; the report shows them 1-based. Example: id 4 becomes
                 // PeakID 5.
-                chromPeaks.ForeignKeys.Add("PeakID", Convert.ToString((id + 1), NumberFormatInfo.InvariantInfo));
+                peakElement.ForeignKeys.Add("PeakID", Convert.ToString((id + 1), NumberFormatInfo.InvariantInfo));
 
                 if (null != elementKeyVal)
                 {
@@ -3128,11 +3128,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         // elements.
                         if (pair.Key.Contains("ID"))
                         {
-                            chromPeaks.ForeignKeys.Add(pair.Key, pair.Value);
+                            peakElement.ForeignKeys.Add(pair.Key, pair.Value);
                         }
                         else
                         {
-                            chromPeaks.Elements.Add(pair.Key, pair.Value);
+                            peakElement.Elements.Add(pair.Key, pair.Value);
                         }
                     }
                 }
@@ -3143,11 +3143,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         if (pair.Key.Contains("ID"))
                         {
-                            chromPeaks.ForeignKeys.Add(pair.Key, pair.Value);
+                            peakElement.ForeignKeys.Add(pair.Key, pair.Value);
                         }
                         else
                         {
-                            chromPeaks.Elements.Add(pair.Key, pair.Value);
+                            peakElement.Elements.Add(pair.Key, pair.Value);
                         }
                     }
                 }
@@ -3163,14 +3163,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     foreach (KeyValuePair<string, string> pair in GetDBSearchResultAtributes(dbSearch, peak.CenterX))
                     {
                         string temp;
-                        if (!chromPeaks.Elements.TryGetValue(pair.Key, out temp))
+                        if (!peakElement.Elements.TryGetValue(pair.Key, out temp))
                         {
-                            chromPeaks.Elements.Add(pair.Key, pair.Value);
+                            peakElement.Elements.Add(pair.Key, pair.Value);
                         }
                     }
                 }
 
-                chromPeaks.WriteToXml(XmlTextWriter);
+                peakElement.WriteToXml(XmlTextWriter);
             }
         }
 

@@ -3525,9 +3525,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         case "MergedIDHitPlus":
                         case "IonSpeciesPlus":
                         case "BioMatchMSMSDetailsPlus":
-                             foreach (IIdentificationResults resFormulas in resultAttrList as IEnumerable<IIdentificationResults>)
+                             foreach (IIdentificationResults identificationResults in resultAttrList as IEnumerable<IIdentificationResults>)
                             {
-                                ComplexType idResult = ResultAttributesToComplexType(resFormulas, resFormulas, complexType.ForeignKeys);
+                                ComplexType idResult = ResultAttributesToComplexType(identificationResults, identificationResults, complexType.ForeignKeys);
                                 complexType.Children.Add(idResult);
                             }
                         break;
@@ -3536,8 +3536,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         case "FormulaCalculatorResults":
                             foreach (IFormulaList fList in resultAttrList as IFormulaCalculatorResults)
                             {
-                                ComplexType formulaListList = ResultAttributesToComplexType(fList.ListAttributeDefinitions, (IResultAttributes)fList, complexType.ForeignKeys);
-                                complexType.Children.Add(formulaListList);
+                                ComplexType formulaListElement = ResultAttributesToComplexType(fList.ListAttributeDefinitions, (IResultAttributes)fList, complexType.ForeignKeys);
+                                complexType.Children.Add(formulaListElement);
                             }
                             break;
 
@@ -3545,8 +3545,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         case "FormulaList":
                             foreach (IFormula formula in resultAttrList as IFormulaList)
                             {
-                                ComplexType formulaList = ResultAttributesToComplexType(formula.ListAttributeDefinitions, (IResultAttributes)formula, complexType.ForeignKeys);
-                                complexType.Children.Add(formulaList);
+                                ComplexType formulaElement = ResultAttributesToComplexType(formula.ListAttributeDefinitions, (IResultAttributes)formula, complexType.ForeignKeys);
+                                complexType.Children.Add(formulaElement);
                             }
                             break;
 
@@ -3770,7 +3770,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             double delta = double.MaxValue;
             double tempDelta;
-            ICpdDbSearchHitList bestHit = null;
+            ICpdDbSearchHitList closestHitList = null;
 
             // iterate thru a collection of ICpdDbSearchHitList items
             foreach (ICpdDbSearchHitList item in dbSearchResults)
@@ -3789,10 +3789,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (tempDelta < 0.00000005 && tempDelta < delta)
                 {
                     delta = tempDelta;
-                    bestHit = item;
+                    closestHitList = item;
                 }
             }
-            return bestHit;
+            return closestHitList;
         }
 
         /// <summary>
@@ -3825,9 +3825,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         XmlTextWriter.WriteElementString(itemIDName, itemID.ToString(NumberFormatInfo.InvariantInfo));
 
                         // iterate thru all hits for each search
-                        foreach (ICpdDbSearchHitList hit in searchResults)
+                        foreach (ICpdDbSearchHitList hitList in searchResults)
                         {
-                            ComplexType resAttrs = ResultAttributesToComplexType(hit.ListAttributeDefinitions, (IResultAttributes)hit, idList);
+                            ComplexType resAttrs = ResultAttributesToComplexType(hitList.ListAttributeDefinitions, (IResultAttributes)hitList, idList);
                             LimitHits(ref resAttrs);
                             resAttrs.WriteToXml(XmlTextWriter);
                         }
@@ -3847,11 +3847,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         XmlTextWriter.WriteStartElement(searchResults.GetType().Name);
                         XmlTextWriter.WriteElementString(itemIDName, itemID.ToString(NumberFormatInfo.InvariantInfo));
-                        foreach (ICpdDbSearchHitList hit in searchResults)
+                        foreach (ICpdDbSearchHitList hitList in searchResults)
                         {
-                            if (hit != null && hit.Count > 0)
+                            if (hitList != null && hitList.Count > 0)
                             {
-                                ComplexType resAttrs = ResultAttributesToComplexType((IResultAttributeDefinitions)hit, (IResultAttributes)hit, idList);
+                                ComplexType resAttrs = ResultAttributesToComplexType((IResultAttributeDefinitions)hitList, (IResultAttributes)hitList, idList);
                                 resAttrs.WriteToXml(XmlTextWriter);
                             }
                         }
@@ -4598,14 +4598,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // Sample data tables must have exactly five columns; any other layout throws.
             if (table.Columns.Count != 5)
             {
-                var messageFormat = string.Format("Worklist table for prefix {1} column count={0} (expecting 5)", table.Columns.Count, prefix);
-                throw new ArgumentOutOfRangeException(messageFormat);
+                var message = string.Format("Worklist table for prefix {1} column count={0} (expecting 5)", table.Columns.Count, prefix);
+                throw new ArgumentOutOfRangeException(message);
             }
 
             foreach (DataRow dataRow in table.Rows)
             {
-                var sequence = dataRow["DataValue"].ToString();
-                matchList.Add(sequence);
+                var dataValue = dataRow["DataValue"].ToString();
+                matchList.Add(dataValue);
             }
         }
         #endregion

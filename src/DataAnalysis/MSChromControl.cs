@@ -500,7 +500,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     // same way.
                                     double width = paramSet.SingleMzWidth * 2;
                                     ICenterWidthRange range = new CenterWidthRange(suggestions[i], width);
-                                    suggestionsColl[i].Add(range as IRange);
+                                    suggestionsColl[i].Add(range);
                                     // Only the center is shown, formatted with the m/z of interest
                                     // precision, whatever the expansion mode.
                                     m_ComboMzOfInterest.Items.Add(BaseUtilities.FormatDouble(range.Center, pType, pDigits));
@@ -509,13 +509,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 {
                                     double width = paramSet.SinglePpmWidth * 2;
                                     ICenterWidthPpmRange range = new CenterWidthPpmRange(suggestions[i], width);
-                                    suggestionsColl[i].Add(range as IRange);
+                                    suggestionsColl[i].Add(range);
                                     m_ComboMzOfInterest.Items.Add(BaseUtilities.FormatDouble(range.Center, pType, pDigits));
                                 }
                                 else if (paramSet.SingleMzExpansionMode == SingleMzExpansionMode.Asymmetric)
                                 {
                                     IAsymmetricRange range = new AsymmetricRange(suggestions[i], paramSet.AsymmetricMzWidthLow, paramSet.AsymmetricMzWidthHigh);
-                                    suggestionsColl[i].Add(range as IRange);
+                                    suggestionsColl[i].Add(range);
                                     m_ComboMzOfInterest.Items.Add(BaseUtilities.FormatDouble(range.Center, pType, pDigits));
                                 }
 
@@ -695,17 +695,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			if(expansionMode == SingleMzExpansionMode.Width)
 			{
 				ICenterWidthRange range = new CenterWidthRange(center, m_CurrentParamSet.SingleMzWidth*2);
-				rangeColl.Add(range as IRange);
+				rangeColl.Add(range);
 			}
 			else if (expansionMode == SingleMzExpansionMode.Ppm)
 			{
 				ICenterWidthPpmRange range = new CenterWidthPpmRange(center, m_CurrentParamSet.SinglePpmWidth*2);
-				rangeColl.Add(range as IRange);
+				rangeColl.Add(range);
 			}
 			else if (expansionMode == SingleMzExpansionMode.Asymmetric)
 			{
 				IAsymmetricRange range = new AsymmetricRange(center, m_CurrentParamSet.AsymmetricMzWidthLow, m_CurrentParamSet.AsymmetricMzWidthHigh);
-				rangeColl.Add(range as IRange);
+				rangeColl.Add(range);
 			}
 		}
 

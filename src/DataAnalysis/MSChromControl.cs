@@ -2535,7 +2535,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				bool success2 = false;
 				double val1 = GetCenterValFromRangeColl(rangeColl1, expansionMode, out success1);
 				double val2 = GetCenterValFromRangeColl(rangeColl2, expansionMode, out success2);
-				if(success1 == true && success2 != false)
+				if(success1 && success2)
 				{
 					str = CreateTransitionStr(val1, val2, extended);
 				}
@@ -2622,7 +2622,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_ComboMSLevel, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, paramSetVal, m_ToolTip);
 
                     // The merge checkbox is compared only while it is enabled.
-                    if (m_CheckBoxMergeMasses.Enabled == true)
+                    if (m_CheckBoxMergeMasses.Enabled)
                     {
                         if (m_OriginalParamSet.SingleChromatogram)
                         {

@@ -599,7 +599,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		/// This method creates a transition string from two double values depending 
 		/// on extended flag. 
 		/// </summary>
-		private string CreateTransitionStr(double val1, double val2, bool extended)
+		private string CreateTransitionStr(double precursorMz, double productMz, bool extended)
 		{
 			// Builds "precursor->product". The first value uses the m/z of interest precision and
 			// the second the include mass range precision. Extended adds three digits to each, for
@@ -612,7 +612,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			if (extended)
 				pDigits = pDigits + 3;
 
-			transitionStr = BaseUtilities.FormatDouble(val1, pType, pDigits);
+			transitionStr = BaseUtilities.FormatDouble(precursorMz, pType, pDigits);
 			// This separator must match the split in FillParamsFromTransStr.
 			transitionStr += "->";
 
@@ -622,7 +622,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			if (extended)
 				pDigits = pDigits + 3;
 
-			transitionStr += BaseUtilities.FormatDouble(val2, pType, pDigits);
+			transitionStr += BaseUtilities.FormatDouble(productMz, pType, pDigits);
 
 			return transitionStr;
 		}
@@ -717,23 +717,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// Each new collection takes the units and precision of the parameter it replaces. The
 			// parameters are assigned only after both numbers have parsed, so a parse failure
 			// leaves the set unchanged for the caller to restore.
-			RangeCollection coll1 = new RangeCollection();
-			RangeCollection coll2 = new RangeCollection();
+			RangeCollection mzOfInterestColl = new RangeCollection();
+			RangeCollection includeMassRangeColl = new RangeCollection();
 			
 			// All clears both collections, turns on one chromatogram per scan segment and clears
 			// cycle sum.
 			if(str == m_AllStr)
 			{
-				coll1.InitializeUnitsAndPrecision(m_CurrentParamSet.MzOfInterestFilter.DataUnit,
+				mzOfInterestColl.InitializeUnitsAndPrecision(m_CurrentParamSet.MzOfInterestFilter.DataUnit,
 												 m_CurrentParamSet.MzOfInterestFilter.DataValueType,
 												 m_CurrentParamSet.MzOfInterestFilter.PrecisionType,
 												 m_CurrentParamSet.MzOfInterestFilter.PrecisionDigits);
-				coll2.InitializeUnitsAndPrecision(m_CurrentParamSet.IncludeMassRanges.DataUnit,
+				includeMassRangeColl.InitializeUnitsAndPrecision(m_CurrentParamSet.IncludeMassRanges.DataUnit,
 												 m_CurrentParamSet.IncludeMassRanges.DataValueType,
 												 m_CurrentParamSet.IncludeMassRanges.PrecisionType,
 												 m_CurrentParamSet.IncludeMassRanges.PrecisionDigits);
-				m_CurrentParamSet.MzOfInterestFilter = coll1;
-				m_CurrentParamSet.IncludeMassRanges = coll2;
+				m_CurrentParamSet.MzOfInterestFilter = mzOfInterestColl;
+				m_CurrentParamSet.IncludeMassRanges = includeMassRangeColl;
 				if(str == m_AllStr)
 				{
 					m_CurrentParamSet.ExtractOneChromatogramPerScanSegment = true;
@@ -750,20 +750,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				// culture used to show them.
 				string[] tokens = str.Split(new string[] { "->", "-" }, 2, StringSplitOptions.None);
 				double val = Convert.ToDouble(tokens[0], CultureInfo.CurrentUICulture);
-				FillRangeCollFromValue(val, coll1);
+				FillRangeCollFromValue(val, mzOfInterestColl);
 				val = Convert.ToDouble(tokens[1], CultureInfo.CurrentUICulture);
-				FillRangeCollFromValue(val, coll2);
+				FillRangeCollFromValue(val, includeMassRangeColl);
 				
-				coll1.InitializeUnitsAndPrecision(m_CurrentParamSet.MzOfInterestFilter.DataUnit,
+				mzOfInterestColl.InitializeUnitsAndPrecision(m_CurrentParamSet.MzOfInterestFilter.DataUnit,
 												 m_CurrentParamSet.MzOfInterestFilter.DataValueType,
 												 m_CurrentParamSet.MzOfInterestFilter.PrecisionType,
 												 m_CurrentParamSet.MzOfInterestFilter.PrecisionDigits);
-				coll2.InitializeUnitsAndPrecision(m_CurrentParamSet.IncludeMassRanges.DataUnit,
+				includeMassRangeColl.InitializeUnitsAndPrecision(m_CurrentParamSet.IncludeMassRanges.DataUnit,
 												 m_CurrentParamSet.IncludeMassRanges.DataValueType,
 												 m_CurrentParamSet.IncludeMassRanges.PrecisionType,
 												 m_CurrentParamSet.IncludeMassRanges.PrecisionDigits);
-				m_CurrentParamSet.MzOfInterestFilter = coll1;
-				m_CurrentParamSet.IncludeMassRanges = coll2;
+				m_CurrentParamSet.MzOfInterestFilter = mzOfInterestColl;
+				m_CurrentParamSet.IncludeMassRanges = includeMassRangeColl;
 				
 				// A single transition always turns off per-segment extraction and cycle sum.
 				m_CurrentParamSet.ExtractOneChromatogramPerScanSegment = false;
@@ -1974,8 +1974,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		private void m_ComboTransition_Validating(object sender, CancelEventArgs e)
 		{
 			// Cycle sum is hidden and marked not applicable on every transition entry.
-			RangeCollection prevTransition = m_CurrentParamSet.MzOfInterestFilter;
-			RangeCollection prevRange = m_CurrentParamSet.IncludeMassRanges;
+			RangeCollection prevMzOfInterest = m_CurrentParamSet.MzOfInterestFilter;
+			RangeCollection prevIncludeMassRange = m_CurrentParamSet.IncludeMassRanges;
 			
 			string userString = m_ComboTransition.Text.Trim();
             m_ChkBoxDoCycleSum.Visible = false;
@@ -1985,7 +1985,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			
 			// When the current transition reads All, the parameters are first rewritten for All,
 			// so the flags agree before the new text is applied.
-			prevParamString = GetTransitionParameterStr(prevTransition, prevRange, false, m_CurrentParamSet.SingleMzExpansionMode, m_CurrentParamSet.ExtractOneChromatogramPerScanSegment);
+			prevParamString = GetTransitionParameterStr(prevMzOfInterest, prevIncludeMassRange, false, m_CurrentParamSet.SingleMzExpansionMode, m_CurrentParamSet.ExtractOneChromatogramPerScanSegment);
 			if(prevParamString == Properties.Resources.str_Transition_All)
 			{
 				FillParamsFromTransStr(Properties.Resources.str_Transition_All);
@@ -2014,8 +2014,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			catch(SystemException)
 			{
 				Trace.WriteLineIf(ts.TraceError, Tm.Caught, "");
-				m_CurrentParamSet.MzOfInterestFilter = prevTransition;
-				m_CurrentParamSet.IncludeMassRanges = prevRange;
+				m_CurrentParamSet.MzOfInterestFilter = prevMzOfInterest;
+				m_CurrentParamSet.IncludeMassRanges = prevIncludeMassRange;
 				this.m_ComboTransition.Text = prevParamString;
 				ClearIcons(m_ComboTransition);
 				string msg1 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.MSChromControl_FirstValSecValMustBe,
@@ -2519,25 +2519,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// This method returns the transition string for the given precursor and product range collections.
         /// </summary>
-        private string GetTransitionParameterStr(RangeCollection rangeColl1, RangeCollection rangeColl2, bool extended, SingleMzExpansionMode expansionMode, bool extractOneChromPerScanSeg)
+        private string GetTransitionParameterStr(RangeCollection precursorRangeColl, RangeCollection productRangeColl, bool extended, SingleMzExpansionMode expansionMode, bool extractOneChromPerScanSeg)
 		{
 			string str = "";
 			// Gives All when either side is empty or has no readable center. Otherwise the two
 			// centers form precursor->product, so centers 500.2 and 200.1 at one decimal place
 			// give "500.2->200.1".
-			if(rangeColl1.IsEmpty() || rangeColl2.IsEmpty())
+			if(precursorRangeColl.IsEmpty() || productRangeColl.IsEmpty())
 			{
 				str = m_AllStr;
 			}
 			else
 			{
-				bool success1 = false;
-				bool success2 = false;
-				double val1 = GetCenterValFromRangeColl(rangeColl1, expansionMode, out success1);
-				double val2 = GetCenterValFromRangeColl(rangeColl2, expansionMode, out success2);
-				if(success1 && success2)
+				bool precursorFound = false;
+				bool productFound = false;
+				double precursorMz = GetCenterValFromRangeColl(precursorRangeColl, expansionMode, out precursorFound);
+				double productMz = GetCenterValFromRangeColl(productRangeColl, expansionMode, out productFound);
+				if(precursorFound && productFound)
 				{
-					str = CreateTransitionStr(val1, val2, extended);
+					str = CreateTransitionStr(precursorMz, productMz, extended);
 				}
 				else
 				{

@@ -1306,14 +1306,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_CurrentParamSet.IncludeMassRanges = prevIncludeMassRange;
                 m_TextMassRange.Text = prevParamString;
                 ClearIcons(m_TextMassRange);
-                string msg1 = string.Format(CultureInfo.CurrentUICulture,
+                string msg = string.Format(CultureInfo.CurrentUICulture,
                                            Properties.Resources.Value_must_be,
                                            m_OriginalParamSet[PSetExtractChrom.KeyIncludeMassRange].LimitString(true));
                 if (m_ShowErrorProviderIcons)
                 {
                     m_WarningProvider.SetError(m_TextMassRange,
-                                              String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_TextMassRange, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+                                              String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_TextMassRange, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
                     m_Timer.Enabled = true;
                     m_Timer.Start();
                     e.Cancel = true;
@@ -1564,7 +1564,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_CurrentParamSet.ScanSegmentNumber = prevRange;
                 this.m_ComboMzOfInterest.Text = prevParamString;
                 ClearIcons(m_ComboMzOfInterest);
-                string msg1 = string.Format(CultureInfo.CurrentUICulture,
+                string msg = string.Format(CultureInfo.CurrentUICulture,
                                            Properties.Resources.Value_must_be,
                                            m_OriginalParamSet[PSetExtractChrom.KeyScanSegmentNumber].LimitString(true));
                 // A blank entry appears as the word Empty in the warning.
@@ -1576,8 +1576,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (m_ShowErrorProviderIcons)
                 {
                     m_WarningProvider.SetError(m_ComboMzOfInterest,
-                                              String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_ComboMzOfInterest, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+                                              String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_ComboMzOfInterest, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
                     m_Timer.Enabled = true;
                     m_Timer.Start();
                     e.Cancel = true;
@@ -1721,14 +1721,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     m_CurrentParamSet.MzOfInterestFilter = prevRangeColl;
                     this.m_ComboMzOfInterest.Text = prevParamString;
                     ClearIcons(m_ComboMzOfInterest);
-                    string msg1 = string.Format(CultureInfo.CurrentUICulture,
+                    string msg = string.Format(CultureInfo.CurrentUICulture,
                                                Properties.Resources.Value_must_be,
                                                m_OriginalParamSet[PSetExtractChrom.KeyMzOfInterestFilter].LimitString(true));
                     if (m_ShowErrorProviderIcons)
                     { 
                         m_WarningProvider.SetError(m_ComboMzOfInterest,
-                                                  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
-                        UIControlUtilities.SetToolTip(m_ToolTip, m_ComboMzOfInterest, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+                                                  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
+                        UIControlUtilities.SetToolTip(m_ToolTip, m_ComboMzOfInterest, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
                         m_Timer.Enabled = true;
                         m_Timer.Start();
                         e.Cancel = true;
@@ -1803,12 +1803,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					ClearIcons(m_textChargeStateLimits);
 					// The message names the NLC chromatogram type in its short upper-case form.
 					string chromType = BaseUtilities.GetEnumString(ChromType.NLC, DataValueType.Undefined, StringType.ShortDisplayName, StringCasing.Uppercase, true);
-					string msg1 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.MSChromControl_NeutralLossChargeState,
+					string msg = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.MSChromControl_NeutralLossChargeState,
 						chromType);
 					if(m_ShowErrorProviderIcons)
 					{
-						m_WarningProvider.SetError(m_textChargeStateLimits, msg1);
-                        UIControlUtilities.SetToolTip(m_ToolTip, m_textChargeStateLimits, msg1);
+						m_WarningProvider.SetError(m_textChargeStateLimits, msg);
+                        UIControlUtilities.SetToolTip(m_ToolTip, m_textChargeStateLimits, msg);
                         m_Timer.Enabled = true;
                         m_Timer.Start();
                         e.Cancel = true;
@@ -1837,13 +1837,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				m_CurrentParamSet.ChargeStateLimits = prevChargeStateLimits;
 				this.m_textChargeStateLimits.Text = GetChargeStateLimitString(prevChargeStateLimits, false);
 				ClearIcons(m_textChargeStateLimits);
-				string msg1 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Value_must_be,
+				string msg = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Value_must_be,
 										   m_OriginalParamSet[PSetExtractChrom.KeyChargeStateLimit].LimitString(true));
 				if(m_ShowErrorProviderIcons)
 				{
 					m_WarningProvider.SetError(m_textChargeStateLimits, 
-										  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg1}));
-					UIControlUtilities.SetToolTip(m_ToolTip, m_textChargeStateLimits, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+										  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg}));
+					UIControlUtilities.SetToolTip(m_ToolTip, m_textChargeStateLimits, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
 					m_Timer.Enabled = true;
 					m_Timer.Start();
 					e.Cancel = true;
@@ -2018,7 +2018,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				m_CurrentParamSet.IncludeMassRanges = prevIncludeMassRange;
 				this.m_ComboTransition.Text = prevParamString;
 				ClearIcons(m_ComboTransition);
-				string msg1 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.MSChromControl_FirstValSecValMustBe,
+				string msg = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.MSChromControl_FirstValSecValMustBe,
 					m_OriginalParamSet[PSetExtractChrom.KeyMzOfInterestFilter].LimitString(true),
 					m_OriginalParamSet[PSetExtractChrom.KeyIncludeMassRange].LimitString(true));
 				if(m_ShowErrorProviderIcons)
@@ -2028,8 +2028,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						userString = "Empty";
 					}
 					m_WarningProvider.SetError(m_ComboTransition, 
-										  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg1}));
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_ComboTransition, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+										  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg}));
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_ComboTransition, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
 					m_Timer.Enabled = true;
 					m_Timer.Start();
 					e.Cancel = true;
@@ -2138,7 +2138,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				this.m_comboSimIons.Text = prevParamString;
 				ClearIcons(m_comboSimIons);
 				// The reason part of the warning is left empty for SIM ions.
-				string msg1 = string.Empty;
+				string msg = string.Empty;
 				if(m_ShowErrorProviderIcons)
 				{
 					if(userString == "")
@@ -2146,8 +2146,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						userString = "Empty";
 					}
 					m_WarningProvider.SetError(m_comboSimIons, 
-											  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg1}));
-					UIControlUtilities.SetToolTip(m_ToolTip, m_comboSimIons, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg1 }));
+											  String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[]{userString, msg}));
+					UIControlUtilities.SetToolTip(m_ToolTip, m_comboSimIons, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.Not_Valid_Value, new string[] { userString, msg }));
 					m_Timer.Enabled = true;
 					m_Timer.Start();
 					e.Cancel = true;

@@ -775,20 +775,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		/// <summary>
 		/// This method returns a sim ion string from range passed.
 		/// </summary>
-		private string GetSimIonsStr(RangeCollection rangeColl1, SingleMzExpansionMode expansionMode)
+		private string GetSimIonsStr(RangeCollection rangeColl, SingleMzExpansionMode expansionMode)
 		{
 			// Gives All when the collection is empty or has no readable center. The center is
 			// written as full double text in the UI culture, the same form FillSimIons uses, so
 			// the text can match a list item.
 			string str = "";
-			if(rangeColl1.IsEmpty())
+			if(rangeColl.IsEmpty())
 			{
 				str = m_AllStr;
 			}
 			else
 			{
 				bool success = false;
-				double val = GetCenterValFromRangeColl(rangeColl1, expansionMode, out success);
+				double val = GetCenterValFromRangeColl(rangeColl, expansionMode, out success);
 				if(success)
 				{
 					str = val.ToString(CultureInfo.CurrentUICulture);
@@ -2561,13 +2561,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				
 				if(paramSetVal != userVal)
 				{
-					string paramSetVal1 = GetScanSegmentStr(m_OriginalParamSet.ScanSegmentNumber, m_OriginalParamSet.ExtractOneChromatogramPerScanSegment, true);
+					string extendedParamSetVal = GetScanSegmentStr(m_OriginalParamSet.ScanSegmentNumber, m_OriginalParamSet.ExtractOneChromatogramPerScanSegment, true);
 					UIControlUtilities.ClearIcons(m_ComboMzOfInterest, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
 					m_ChangeProvider.SetError(m_ComboMzOfInterest,
 												String.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChangeProvider,
-																paramSetVal1));
+																extendedParamSetVal));
 					UIControlUtilities.SetToolTip(m_ToolTip, m_ComboMzOfInterest, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChangeProvider,
-				                                                            paramSetVal1));
+				                                                            extendedParamSetVal));
 				}
 				else
 				{
@@ -2653,14 +2653,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         false, m_CurrentParamSet.SingleMzExpansionMode, m_CurrentParamSet.ExtractOneChromatogramPerScanSegment);
                     if (oriTransitionStr != currTransitionStr)
                     {
-                        string paramSetVal1 = GetTransitionParameterStr(m_OriginalParamSet.MzOfInterestFilter, m_OriginalParamSet.IncludeMassRanges,
+                        string extendedParamSetVal = GetTransitionParameterStr(m_OriginalParamSet.MzOfInterestFilter, m_OriginalParamSet.IncludeMassRanges,
                             true, m_OriginalParamSet.SingleMzExpansionMode, m_OriginalParamSet.ExtractOneChromatogramPerScanSegment);
                         UIControlUtilities.ClearIcons(m_ComboTransition, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
                         m_ChangeProvider.SetError(m_ComboTransition,
                                                     String.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChangeProvider,
-                                                                   paramSetVal1));
+                                                                   extendedParamSetVal));
                         UIControlUtilities.SetToolTip(m_ToolTip, m_ComboTransition, String.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChangeProvider,
-                                                                   paramSetVal1));
+                                                                   extendedParamSetVal));
                     }
                     else
                     {
@@ -2906,8 +2906,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					else
 					{
 						val = Convert.ToDouble(tokens[0], CultureInfo.CurrentUICulture);
-						double val1 = Convert.ToDouble(tokens[1], CultureInfo.CurrentUICulture);
-						temp = new MinMaxRange(val,val1);
+						double secondVal = Convert.ToDouble(tokens[1], CultureInfo.CurrentUICulture);
+						temp = new MinMaxRange(val,secondVal);
 					}
 				}
 				else if(tokens.Length == 3)
@@ -2915,16 +2915,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					if(tokens[0] == "")
 					{
 						val = Convert.ToDouble(tokens[1], CultureInfo.CurrentUICulture);
-						double val1 = Convert.ToDouble(tokens[2], CultureInfo.CurrentUICulture);
-						temp = new MinMaxRange(-val,val1);
+						double secondVal = Convert.ToDouble(tokens[2], CultureInfo.CurrentUICulture);
+						temp = new MinMaxRange(-val,secondVal);
 					}
 					else
 					{
 						val = Convert.ToDouble(tokens[0], CultureInfo.CurrentUICulture);
 						if(tokens[1] == "")
 						{
-							double val1 = Convert.ToDouble(tokens[2], CultureInfo.CurrentUICulture);
-							temp = new MinMaxRange(val,-val1);
+							double secondVal = Convert.ToDouble(tokens[2], CultureInfo.CurrentUICulture);
+							temp = new MinMaxRange(val,-secondVal);
 						}
 						else
 						{
@@ -2937,8 +2937,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					if(tokens[0] == "" && tokens[2] == "")
 					{
 						val = Convert.ToDouble(tokens[1], CultureInfo.CurrentUICulture);
-						double val1 = Convert.ToDouble(tokens[3], CultureInfo.CurrentUICulture);
-						temp = new MinMaxRange(-val,-val1);
+						double secondVal = Convert.ToDouble(tokens[3], CultureInfo.CurrentUICulture);
+						temp = new MinMaxRange(-val,-secondVal);
 					}
 					else
 					{

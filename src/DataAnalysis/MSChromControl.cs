@@ -2073,8 +2073,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		{
 			// Picking an item validates at once instead of waiting for focus to leave. The cancel
 			// result is not used.
-			CancelEventArgs val = new CancelEventArgs();
-			m_ComboTransition_Validating(m_ComboTransition, val);
+			CancelEventArgs cancelArgs = new CancelEventArgs();
+			m_ComboTransition_Validating(m_ComboTransition, cancelArgs);
 		}
 
 		/// <summary>
@@ -2083,8 +2083,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		/// </summary>
 		private void m_ComboMzOfInterest_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			CancelEventArgs val = new CancelEventArgs();
-			m_ComboMzOfInterest_Validating(m_ComboMzOfInterest, val);
+			CancelEventArgs cancelArgs = new CancelEventArgs();
+			m_ComboMzOfInterest_Validating(m_ComboMzOfInterest, cancelArgs);
 		}
 
 		/// <summary>
@@ -2093,8 +2093,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		/// </summary>
 		private void m_comboSimIons_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			CancelEventArgs val = new CancelEventArgs();
-			m_comboSimIons_Validating(m_comboSimIons, val);
+			CancelEventArgs cancelArgs = new CancelEventArgs();
+			m_comboSimIons_Validating(m_comboSimIons, cancelArgs);
 		}
 
 		/// <summary>
@@ -2320,8 +2320,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					{
 						m_CheckBoxMergeMasses.Visible = false;
 						m_TextMassRange.Text = m_PrevBPCMassRange;
-						CancelEventArgs val = new CancelEventArgs();
-						m_TextMassRange_Validating(m_TextMassRange, val);
+						CancelEventArgs cancelArgs = new CancelEventArgs();
+						m_TextMassRange_Validating(m_TextMassRange, cancelArgs);
 						if(false == (m_CurrentParamSet.MSScanTypeFilter == MSScanType.MS &&
 							GetScanSegmentStr(m_CurrentParamSet.ScanSegmentNumber, m_CurrentParamSet.ExtractOneChromatogramPerScanSegment, false) == m_AllStr))
 						{
@@ -2335,8 +2335,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						m_CheckBoxMergeMasses.Visible = true;
 						m_CheckBoxMergeMasses.Enabled = true;
 						m_TextMassRange.Text = m_PrevEICMassRange;
-						CancelEventArgs val = new CancelEventArgs();
-						m_TextMassRange_Validating(m_TextMassRange, val);
+						CancelEventArgs cancelArgs = new CancelEventArgs();
+						m_TextMassRange_Validating(m_TextMassRange, cancelArgs);
 						if(false == (m_CurrentParamSet.MSScanTypeFilter == MSScanType.MS &&
 							GetScanSegmentStr(m_CurrentParamSet.ScanSegmentNumber, m_CurrentParamSet.ExtractOneChromatogramPerScanSegment, false) == m_AllStr))
 						{
@@ -2350,8 +2350,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						m_CheckBoxMergeMasses.Visible = true;
 						m_CheckBoxMergeMasses.Enabled = true;
 						m_TextMassRange.Text = m_PrevNLCMassRange;
-						CancelEventArgs val = new CancelEventArgs();
-						m_TextMassRange_Validating(m_TextMassRange, val);
+						CancelEventArgs cancelArgs = new CancelEventArgs();
+						m_TextMassRange_Validating(m_TextMassRange, cancelArgs);
 					}
 
 					// Now update the Mz of Interest as these params also determine the value.

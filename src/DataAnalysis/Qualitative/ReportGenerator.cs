@@ -126,7 +126,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				bool filesWritten = false;
 				m_UseBlockingCall = reportCommandParams.UseBlockingCall;
 				// check if report options selected if so write report options first that way it doesn't update itself all the time
-				string archerflow = reportCommandParams.SelectedTemplate;
+				string templateFilename = reportCommandParams.SelectedTemplate;
 
 				// Checked before any file or directory is created, so a cancel at this point
 				// leaves nothing on disk. m_cancelIndicator must be set before calling, or this
@@ -195,7 +195,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					| (reportCommandParams.SelectedDestination == ReportDestination.Printer)
 					| (reportCommandParams.SelectedDestination == ReportDestination.Screen)))
 				{
-					archerflow = GetTemplateFilename(appState, reportStyleType, reportCommandParams.SelectedDestination);
+					templateFilename = GetTemplateFilename(appState, reportStyleType, reportCommandParams.SelectedDestination);
 
 					IPSetReportTemplateSelection reportTemplateSelection =
 						appState.GetParameterSetNoValidate(QualDAMethod.ParamKeyReportStyleselection) as IPSetReportTemplateSelection;
@@ -204,7 +204,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					{
 						report_template_folder_path = report_template_folder_path + Path.DirectorySeparatorChar;
 					}
-					if (reportTemplateSelection.PSetAvailableReportTemplates.CheckReportTemplate(archerflow))
+					if (reportTemplateSelection.PSetAvailableReportTemplates.CheckReportTemplate(templateFilename))
 					{
 						bool bScreenReport = false;
 						if ((ReportDestination.HTML == reportCommandParams.SelectedDestination || reportCommandParams.SelectedDestination == ReportDestination.PDF) &&
@@ -222,7 +222,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						AsyncCallback onReportAsyncCallback = new AsyncCallback(OnReportAsyncCallback);
 						IAsyncResult iar = rd.BeginInvoke(
 							report_template_folder_path,
-							archerflow,
+							templateFilename,
 							reportPath,
 							reportCommandParams.SelectedDestination,
 							reportCommandParams.DestinationPath,
@@ -240,7 +240,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					else
 					{
 						Trace.WriteLineIf(ts.TraceError, Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8);
-						throw new FileNotFoundException(Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8, archerflow);
+						throw new FileNotFoundException(Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8, templateFilename);
 					}
 				}
 			}
@@ -308,7 +308,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 bool filesWritten = false;
                 m_UseBlockingCall = reportCommandParams.UseBlockingCall;
 				// check if report options selected if so write report options first that way it doesn't update itself all the time
-				string archerflow = reportCommandParams.SelectedTemplate;
+				string templateFilename = reportCommandParams.SelectedTemplate;
 
 				if (m_cancelIndicator.Cancel)
 				{
@@ -373,7 +373,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						| (reportCommandParams.SelectedDestination == ReportDestination.Printer)
 						| (reportCommandParams.SelectedDestination == ReportDestination.Screen)))
 					{
-						archerflow = GetTemplateFilename(appState, reportStyleType, reportCommandParams.SelectedDestination);
+						templateFilename = GetTemplateFilename(appState, reportStyleType, reportCommandParams.SelectedDestination);
 
 						IPSetReportTemplateSelection reportTemplateSelection =
 							appState.GetParameterSetNoValidate(QualDAMethod.ParamKeyReportStyleselection) as IPSetReportTemplateSelection;
@@ -382,7 +382,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						{
 							report_template_folder_path = report_template_folder_path + Path.DirectorySeparatorChar;
 						}
-						if (reportTemplateSelection.PSetAvailableReportTemplates.CheckReportTemplate(archerflow))
+						if (reportTemplateSelection.PSetAvailableReportTemplates.CheckReportTemplate(templateFilename))
 						{
 							bool bScreenReport = false;
 							if ((ReportDestination.HTML == reportCommandParams.SelectedDestination || reportCommandParams.SelectedDestination == ReportDestination.PDF) &&
@@ -397,7 +397,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							AsyncCallback onReportAsyncCallback = new AsyncCallback(OnReportAsyncCallback);
 							IAsyncResult iar = rd.BeginInvoke(
 								report_template_folder_path,
-								archerflow,
+								templateFilename,
 								reportPath,
 								reportCommandParams.SelectedDestination,
 								reportCommandParams.DestinationPath,
@@ -413,7 +413,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						else
 						{
 							Trace.WriteLineIf(ts.TraceError, Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8);
-							throw new FileNotFoundException(Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8, archerflow);
+							throw new FileNotFoundException(Agilent.MassSpectrometry.Properties.Resources.ReportGeneratorMessages_8, templateFilename);
 						}
 					}
 				}
